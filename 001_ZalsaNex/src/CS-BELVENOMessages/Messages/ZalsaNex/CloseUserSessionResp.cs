@@ -1,0 +1,93 @@
+using System;
+using System.Xml.Linq;
+using System.Xml;
+
+namespace ZalsaNex
+{
+    [System.Serializable]
+    public class CloseUserSessionResp : BaseMessage<CloseUserSessionResp>
+    {
+        public Guid _SessionToken;
+
+        public CloseUserSessionResp()
+            : base()
+        {
+            CommandId = DraneRenRemoteCmd.CloseUserSessionRespCmd;
+            SourceEndpoint = ApplicationEndpoint.Unknown;
+            DestinationEndpoint = ApplicationEndpoint.Unknown;
+    
+            StatusResultId = DraneRenRemoteCmdResult.Fail;
+            _SessionToken = Guid.Empty;
+        }
+
+        public void Init(ApplicationEndpoint sourceEndpoint, ApplicationEndpoint destinationEndpoint, DraneRenRemoteCmdResult statusResultId, Guid sessionToken)
+        {
+            SourceEndpoint = sourceEndpoint;
+            DestinationEndpoint = destinationEndpoint;
+            StatusResultId = statusResultId;
+
+            _SessionToken = sessionToken;
+        }
+
+        public Guid GetSessionToken()
+        {
+            return _SessionToken;
+        }
+
+        public override byte[] GetTransportByteStream()
+        {
+            return (GetByteStream(this));
+        }
+
+        public override byte[] GetXml()
+        {
+            byte[] theData = null;
+            XmlDocument doc = null;
+            XmlNode Level1 = null;
+
+            try
+            {
+                CreateInitialXml(ref doc, ref Level1);    // create the InitialXML
+
+                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_TOKEN, GetSessionToken().ToString());
+
+                
+                theData = XmlDocument2ByteArray(doc);
+            }
+            catch
+            {
+                theData = null;
+            }
+
+            return (theData);
+        }
+
+        protected override void InitfromXmlInternal(XElement abstracts, DraneRenRemoteCmd cmd)
+        {
+            try
+            {
+                CommandId = cmd;
+
+                if (CommandId == DraneRenRemoteCmd.CloseUserSessionRespCmd)
+                {
+                    int statusId = GetXmlValueInt(abstracts, ZalsaNex.X_STATUS);
+                    StatusResultId = (DraneRenRemoteCmdResult)statusId;
+                    _SessionToken = GetXmlValueGuid(abstracts, ZalsaNex.X_TOKEN);
+                }
+                else
+                {
+                    Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, DraneRenRemoteCmdResult.Fail);
+                }
+            }
+            catch (Exception)
+            {
+                Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, DraneRenRemoteCmdResult.Fail);
+            }
+
+        }
+
+
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Xml.Linq;
+using System.Xml;
+
+namespace ZalsaNex
+{
+    [System.Serializable]
+    public class CreatePatientReq : BaseMessage<CreatePatientReq>
+    {
+        public string Name;
+        public string Number;
+        public string Gender;
+        public string Birthdate;
+        public string LoggedInUserName;
+        public string ReferringPhys;
+
+        public CreatePatientReq()
+            : base()
+        {
+            CommandId = DraneRenRemoteCmd.CreatePatientReqCmd;
+            SourceEndpoint = ApplicationEndpoint.Unknown;
+            DestinationEndpoint = ApplicationEndpoint.Unknown;
+            Name = "";
+            Number = "";
+            Gender = "";
+            Birthdate = "";
+            LoggedInUserName = "";
+            ReferringPhys = "";
+        }
+
+        public void Init(ApplicationEndpoint sourceEndpoint, ApplicationEndpoint destinationEndpoint,
+                    string name, string number, string gender, string birthdate, string loggedInUserName, string referringPhys)
+        {
+            SourceEndpoint = sourceEndpoint;
+            DestinationEndpoint = destinationEndpoint;
+
+            Name = name;
+            Number = number;
+            // RCapture expects 'M' or 'F'..
+            Gender = gender.ToUpper();
+            Birthdate = birthdate;
+            LoggedInUserName = loggedInUserName;
+            ReferringPhys = referringPhys;
+
+            StatusResultId = DraneRenRemoteCmdResult.NoStatus;
+        }
+
+
+        public override byte[] GetTransportByteStream()
+        {
+            return (GetByteStream(this));
+        }
+
+
+        public override byte[] GetXml()
+        {
+            byte[] theData = null;
+            XmlDocument doc = null;
+            XmlNode Level1 = null;
+
+            try
+            {
+                CreateInitialXml(ref doc, ref Level1);    // create the InitialXML
+
+                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_NAME, Name);
+                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_NUMBER, Number);
+                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_GENDER, Gender);
+                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_BIRTHDATE, Birthdate);
+                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_LOGGEDINUSERNAME, LoggedInUserName);
+                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_REFERRINGPHYS, ReferringPhys);
+
+                theData = XmlDocument2ByteArray(doc);
+            }
+
+            catch
+            {
+                theData = null;
+            }
+
+            return (theData);
+
+        }
+
+        protected override void InitfromXmlInternal(XElement abstracts, DraneRenRemoteCmd cmd)
+        {
+            try
+            {
+                CommandId = cmd;
+
+                if (CommandId == DraneRenRemoteCmd.CreatePatientReqCmd)
+                {
+                    int statusId = GetXmlValueInt(abstracts, ZalsaNex.X_STATUS);
+                    StatusResultId = (DraneRenRemoteCmdResult)statusId;
+                    Name = GetXmlValueString(abstracts, ZalsaNex.X_NAME);
+                    Number = GetXmlValueString(abstracts, ZalsaNex.X_NUMBER);
+                    Gender = GetXmlValueString(abstracts, ZalsaNex.X_GENDER);
+                    Birthdate = GetXmlValueString(abstracts, ZalsaNex.X_BIRTHDATE);
+                    LoggedInUserName = GetXmlValueString(abstracts, ZalsaNex.X_LOGGEDINUSERNAME);
+                    ReferringPhys = GetXmlValueString(abstracts, ZalsaNex.X_REFERRINGPHYS);	
+                }
+                else
+                {
+                    Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, DraneRenRemoteCmdResult.Fail); 
+                }
+            }
+            catch (Exception)
+            {
+                Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, DraneRenRemoteCmdResult.Fail);
+            }
+
+        }
+
+    }
+
+    
+}

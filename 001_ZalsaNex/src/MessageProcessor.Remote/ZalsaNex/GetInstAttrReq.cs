@@ -1,0 +1,82 @@
+using System;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace ZalsaNex
+{
+    [Serializable]
+    public class GetInstAttrReq : BaseMessage<GetInstAttrReq>
+    {
+        public Decimal InstPk;
+
+        public GetInstAttrReq()
+        {
+            SourceEndpoint = ApplicationEndpoint.Unknown;
+            DestinationEndpoint = ApplicationEndpoint.Unknown;
+            CommandId = DraneRenRemoteCmd.GetInstAttrReqCmd;
+            InstPk = -1;
+        }
+
+        public void Init(ApplicationEndpoint sourceEndpoint, ApplicationEndpoint destinationEndpoint,
+            Decimal instpk)
+        {
+            SourceEndpoint = sourceEndpoint;
+            DestinationEndpoint = destinationEndpoint;
+            StatusResultId = DraneRenRemoteCmdResult.NoStatus;
+            InstPk = instpk;
+        }
+
+        #region Transport Methods
+        public override Byte[] GetTransportByteStream()
+        {
+            return GetByteStream(this);
+        }
+
+        public override Byte[] GetXml()
+        {
+            Byte[] retBytes = null;
+            XmlDocument xml = null;
+            XmlNode commandNode = null;
+            try
+            {
+                CreateInitialXml(ref xml, ref commandNode);
+                AddXmlElementLevel2(ref xml, ref commandNode, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref xml, ref commandNode, X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref xml, ref commandNode, X_PK, InstPk);
+                retBytes = XmlDocument2ByteArray(xml);
+            }
+            catch
+            {
+                retBytes = null;
+            }
+            return retBytes;
+        }
+
+        protected override void InitfromXmlInternal(XElement abstracts, DraneRenRemoteCmd cmd)
+        {
+            try
+            {
+                CommandId = cmd;
+
+                if (CommandId == DraneRenRemoteCmd.GetInstAttrReqCmd)
+                {
+                    int statusReturnVal = GetXmlValueInt(abstracts, X_STATUS);
+                    StatusResultId = (DraneRenRemoteCmdResult)statusReturnVal;
+
+                    InstPk =  GetXmlValueDecimal(abstracts, X_PK);
+                }
+                else
+                {
+                    Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown,
+                        DraneRenRemoteCmdResult.Fail);
+                }
+            }
+            catch
+            {
+                Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown,
+                    DraneRenRemoteCmdResult.Fail);
+            }
+        }
+        #endregion Transport Methods
+    }
+}

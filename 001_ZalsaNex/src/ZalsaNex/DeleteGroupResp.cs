@@ -1,0 +1,82 @@
+using System;
+using System.CodeDom;
+using System.Xml;
+using System.Xml.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Xml.Serialization;
+
+namespace ZalsaNex
+{
+    /// <summary>
+    /// To response DeleteGroupReq.
+    /// </summary>
+    [Serializable()]
+    public class DeleteGroupResp : BaseMessage<DeleteGroupResp>
+    {
+        public DeleteGroupResp()
+          : base()
+        {
+            CommandId = DraneRenRemoteCmd.DeleteGroupRespCmd;
+            SourceEndpoint = ApplicationEndpoint.Unknown;
+            DestinationEndpoint = ApplicationEndpoint.Unknown;
+        }
+
+        public void Init(ApplicationEndpoint sourceEndpoint, ApplicationEndpoint destinationEndpoint,
+            DraneRenRemoteCmdResult statusResultId)
+        {
+            SourceEndpoint = sourceEndpoint;
+            DestinationEndpoint = destinationEndpoint;
+            StatusResultId = statusResultId;
+        }
+
+        public override byte[] GetTransportByteStream()
+        {
+            return GetByteStream(this);
+        }
+
+        public override byte[] GetXml()
+        {
+            byte[] data = null;
+            XmlDocument doc = null;
+            XmlNode commandNode = null;
+
+            try
+            {
+                CreateInitialXml(ref doc, ref commandNode);
+                AddXmlElementLevel2(ref doc, ref commandNode, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_STATUS, StatusResultId2Str());
+
+                data = XmlDocument2ByteArray(doc);
+            }
+            catch
+            {
+                data = null;
+            }
+
+            return data;
+
+        }
+
+        protected override void InitfromXmlInternal(XElement abstracts, DraneRenRemoteCmd cmd)
+        {
+            try
+            {
+                CommandId = cmd;
+                if (CommandId == DraneRenRemoteCmd.DeleteGroupRespCmd)
+                {
+                    int intStatus = GetXmlValueInt(abstracts, X_STATUS);
+                    StatusResultId = (DraneRenRemoteCmdResult)intStatus;
+                }
+                else
+                {
+                    Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown,
+                        DraneRenRemoteCmdResult.Fail);
+                }
+            }
+            catch
+            {
+                Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, DraneRenRemoteCmdResult.Fail);
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZalsaNex
+{
+    public enum AlterWindowCmdEnum : int
+    {
+        Contract = 0,
+        Expand,
+    };
+
+}
