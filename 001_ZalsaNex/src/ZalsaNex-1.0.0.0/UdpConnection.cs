@@ -256,7 +256,7 @@ namespace ZalsaNex
                 //Part 1: Get public IP and Port
                 
                 //stun server gets bypassed for ConferenceOnly, static ip:port configs, turn server or if bypass flag is turned on
-                if (connectionType == UdpConnectionType.Udp && !bypassSTUNServer)
+                if (connectionType == UdpConnectionType.P2P && !bypassSTUNServer)
                 {
                     gotPublicIpPort = GetPublicIpAndPort(stunSvr, stunSvrPort);                    
                 }
@@ -365,7 +365,7 @@ namespace ZalsaNex
                     SendToLog("UdpUtils.Respond2UdpConnReq() - bypass: " + bypass.ToString());               
                     
                     //stun server gets bypassed for ConferenceOnly, static ip:port configs, turn server or if bypass flag is turned on
-                    if (ucReq._connectionType == UdpConnectionType.Udp && !bypass)
+                    if (ucReq._connectionType == UdpConnectionType.P2P && !bypass)
                     {
                         string svr = stunSvr;
                         int svrPort = stunSvrPort;
@@ -430,7 +430,7 @@ namespace ZalsaNex
                             
                             string errMsg = "";
                             bool connected = false;
-                            if (ucReq._connectionType == UdpConnectionType.Udp)
+                            if (ucReq._connectionType == UdpConnectionType.P2P)
                             {
                                 connected = CalleeEstablishUDPConnection(ucReq, punchHole, sendRemoteMethod, destinationEP, out errMsg);
                             }
@@ -645,7 +645,7 @@ namespace ZalsaNex
                         _udpDestinationEndPoint = new IPEndPoint(destinationAdress, ucResp._privatePort);
                     }
 
-                    if (ucResp._connectionType == UdpConnectionType.Udp)
+                    if (ucResp._connectionType == UdpConnectionType.P2P)
                     {
                         CallerEstablishUDPConnection();
                     }

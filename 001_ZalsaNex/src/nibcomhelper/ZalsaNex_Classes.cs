@@ -64,22 +64,22 @@ namespace ZalsaNex
             {
                 foreach (UserStatus userStatus in userCol)
                 {
-                    XmlNode userNode = doc.CreateElement(GetUsersByRangeResp.X_USER);
+                    XmlNode userNode = doc.CreateElement(X_USER);
                     commandNode.AppendChild(userNode);
 
-                    XmlNode usernameNode = doc.CreateElement(GetUsersByRangeResp.X_USERNAME);
+                    XmlNode usernameNode = doc.CreateElement(X_USERNAME);
                     usernameNode.AppendChild(doc.CreateTextNode(userStatus.UserName));
                     userNode.AppendChild(usernameNode);
 
-	                XmlNode puid_node = doc.CreateElement(GetUsersByRangeResp.X_USERPK);
+	                XmlNode puid_node = doc.CreateElement(X_USERPK);
                     puid_node.AppendChild(doc.CreateTextNode(userStatus.UserPk.ToString()));
                     userNode.AppendChild(puid_node);
 
-                    XmlNode profPK_node = doc.CreateElement(GetUsersByRangeResp.X_PACSUSERPROFILEPK);
+                    XmlNode profPK_node = doc.CreateElement(X_PACSUSERPROFILEPK);
                     profPK_node.AppendChild(doc.CreateTextNode(userStatus.pacsUserProfilePk.ToString()));
                     userNode.AppendChild(profPK_node);
 
-                    XmlNode ipAddr_node = doc.CreateElement(GetUsersByRangeResp.X_IPADDRESS);
+                    XmlNode ipAddr_node = doc.CreateElement(X_IPADDRESS);
                     ipAddr_node.AppendChild(doc.CreateTextNode(userStatus.address));
                     userNode.AppendChild(ipAddr_node);
                 }
@@ -357,33 +357,33 @@ namespace ZalsaNex
         /// </summary>
         private void AddUsers(ref XmlDocument doc, ref XmlNode commandNode)
         {
-            XmlNode listNode = doc.CreateElement(GetUsersResp.X_LIST);
+            XmlNode listNode = doc.CreateElement(X_LIST);
 
             if (_UserStatusCol != null && _UserStatusCol.Count > 0)
             {
                 foreach (UserStatus userStatus in _UserStatusCol)
                 {
-                    XmlNode userNode = doc.CreateElement(GetUsersResp.X_USER);
+                    XmlNode userNode = doc.CreateElement(X_USER);
 
-                    XmlNode usernameNode = doc.CreateElement(GetUsersResp.X_USERNAME);
+                    XmlNode usernameNode = doc.CreateElement(X_USERNAME);
                     usernameNode.AppendChild(doc.CreateTextNode(userStatus.UserName));
                     userNode.AppendChild(usernameNode);
 
-                    XmlNode uid_node = doc.CreateElement(GetUsersResp.X_USERPK);
+                    XmlNode uid_node = doc.CreateElement(X_USERPK);
                     uid_node.AppendChild(doc.CreateTextNode(userStatus.UserPk.ToString()));
                     userNode.AppendChild(uid_node);
 
-                    XmlNode state_node = doc.CreateElement(GetUsersResp.X_TAG1);
+                    XmlNode state_node = doc.CreateElement(X_TAG1);
                     state_node.AppendChild(doc.CreateTextNode(((int)userStatus.status).ToString()));
                     userNode.AppendChild(state_node);
 
                     foreach (DeviceItem devItem in userStatus.Devices)
                     {
-                        XmlNode devName_node = doc.CreateElement(GetUsersResp.X_TAG2);
+                        XmlNode devName_node = doc.CreateElement(X_TAG2);
                         devName_node.AppendChild(doc.CreateTextNode(devItem.DeviceName));
                         userNode.AppendChild(devName_node);
 
-                        XmlNode devState_node = doc.CreateElement(GetUsersResp.X_TAG3);
+                        XmlNode devState_node = doc.CreateElement(X_TAG3);
                         devState_node.AppendChild(doc.CreateTextNode(devItem.DeviceState.ToString()));
                         userNode.AppendChild(devState_node);
                     }

@@ -43,8 +43,8 @@ namespace ZalsaNex
             XmlNode commandNode = null;
             try {
                 CreateInitialXml(ref doc, ref commandNode);
-                AddXmlElementLevel2(ref doc, ref commandNode, BaseMessage<GetTFStatusReq>.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref commandNode, BaseMessage<GetTFStatusReq>.X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_STATUS, StatusResultId2Str());
                 AddXmlElementLevel2(ref doc, ref commandNode, X_GUID, _id.ToString());
                 AddXmlElementLevel2(ref doc, ref commandNode, X_NAME, _fileName);
                 AddXmlElementLevel2(ref doc, ref commandNode, X_PATH, _relativePath);
@@ -63,7 +63,7 @@ namespace ZalsaNex
             try {
                 this.CommandId = cmd;
                 if (this.CommandId == DraneRenRemoteCmd.GetTFStatusReqCmd) {
-                    int sr = GetXmlValueInt(abstracts, BaseMessage<GetTFStatusReq>.X_STATUS);
+                    int sr = GetXmlValueInt(abstracts, X_STATUS);
                     this.StatusResultId = (DraneRenRemoteCmdResult)sr;
                     this._id = GetXmlValueGuid(abstracts, X_GUID);
                     this._fileName = GetXmlValueString(abstracts, X_NAME);
@@ -128,8 +128,8 @@ namespace ZalsaNex
             XmlNode commandNode = null;
             try {
                 CreateInitialXml(ref doc, ref commandNode);
-                AddXmlElementLevel2(ref doc, ref commandNode, BaseMessage<GetTFStatusResp>.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref commandNode, BaseMessage<GetTFStatusResp>.X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_STATUS, StatusResultId2Str());
                 AddXmlElementLevel2(ref doc, ref commandNode, X_GUID, _id.ToString());
                 AddXmlElementLevel2(ref doc, ref commandNode, X_NAME, _fileName);
                 AddXmlElementLevel2(ref doc, ref commandNode, X_PATH, _relativePath);
@@ -149,7 +149,7 @@ namespace ZalsaNex
             try {
                 this.CommandId = cmd;
                 if (this.CommandId == DraneRenRemoteCmd.GetTFStatusRespCmd) {
-                    int sr = GetXmlValueInt(abstracts, BaseMessage<GetTFStatusResp>.X_STATUS);
+                    int sr = GetXmlValueInt(abstracts, X_STATUS);
                     this.StatusResultId = (DraneRenRemoteCmdResult)sr;
                     this._id = GetXmlValueGuid(abstracts, X_GUID);
                     this._fileName = GetXmlValueString(abstracts, X_NAME);

@@ -36,8 +36,8 @@ namespace ZalsaNex
             XmlNode commandNode = null;
             try {               
                 CreateInitialXml(ref doc, ref commandNode);
-                AddXmlElementLevel2(ref doc, ref commandNode, BaseMessage<GetUserAccessReq>.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref commandNode, BaseMessage<GetUserAccessReq>.X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_STATUS, StatusResultId2Str());
                 AddXmlElementLevel2(ref doc, ref commandNode, X_USER, userPk.ToString());
 
                 returnByteArray = XmlDocument2ByteArray(doc);
@@ -56,7 +56,7 @@ namespace ZalsaNex
             try {
                 this.CommandId = cmd;
                 if (this.CommandId == DraneRenRemoteCmd.GetUserAccessReqCmd) {
-                    int sr = GetXmlValueInt(abstracts, BaseMessage<GetUserAccessReq>.X_STATUS);
+                    int sr = GetXmlValueInt(abstracts, X_STATUS);
                     this.StatusResultId = (DraneRenRemoteCmdResult)sr;
                     this.userPk = (decimal)GetXmlValueDecimal(abstracts, X_USER);
 
@@ -108,8 +108,8 @@ namespace ZalsaNex
             XmlNode commandNode = null;
             try {
                 CreateInitialXml(ref doc, ref commandNode);
-                AddXmlElementLevel2(ref doc, ref commandNode, BaseMessage<GetUserAccessResp>.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref commandNode, BaseMessage<GetUserAccessResp>.X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_STATUS, StatusResultId2Str());
                 AddXmlElementLevel2(ref doc, ref commandNode, X_PACSUSERPROFILEPK, pacsUserProfilePk);
 
                 returnByteArray = XmlDocument2ByteArray(doc);
@@ -127,7 +127,7 @@ namespace ZalsaNex
             try {
                 this.CommandId = cmd;
                 if (this.CommandId == DraneRenRemoteCmd.GetUserAccessRespCmd) {
-                    int sr = GetXmlValueInt(abstracts, BaseMessage<GetUserAccessResp>.X_STATUS);
+                    int sr = GetXmlValueInt(abstracts, X_STATUS);
                     this.StatusResultId = (DraneRenRemoteCmdResult)sr;
                     this.pacsUserProfilePk = (decimal)GetXmlValueDecimal(abstracts, X_PACSUSERPROFILEPK);
 

@@ -73,8 +73,8 @@ namespace ZalsaNex
             XmlNode commandNode = null;
             try {
                 CreateInitialXml(ref doc, ref commandNode);
-                AddXmlElementLevel2(ref doc, ref commandNode, BaseMessage<GetUserAttrReq>.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref commandNode, BaseMessage<GetUserAttrReq>.X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_STATUS, StatusResultId2Str());
                 AddXmlElementLevel2(ref doc, ref commandNode, X_PK, userPk);
                 this.AddDeviceIcons(ref doc, ref commandNode);
                 returnByteArray = XmlDocument2ByteArray(doc);
@@ -93,7 +93,7 @@ namespace ZalsaNex
             try {
                 this.CommandId = cmd;
                 if (this.CommandId == DraneRenRemoteCmd.GetUserAttrReqCmd) {
-                    int sr = GetXmlValueInt(abstracts, BaseMessage<GetUserAttrReq>.X_STATUS);
+                    int sr = GetXmlValueInt(abstracts, X_STATUS);
                     this.StatusResultId = (DraneRenRemoteCmdResult)sr;
                     this.userPk = (decimal)GetXmlValueDecimal(abstracts, X_PK);
                     this.GetDeviceIcons(ref abstracts);
@@ -332,8 +332,8 @@ namespace ZalsaNex
             XmlNode commandNode = null;
             try {
                 CreateInitialXml(ref doc, ref commandNode);
-                AddXmlElementLevel2(ref doc, ref commandNode, BaseMessage<GetUserAttrResp>.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref commandNode, BaseMessage<GetUserAttrResp>.X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_STATUS, StatusResultId2Str());
                 AddXmlElementLevel2(ref doc, ref commandNode, X_INSTPK, InstPk);
                 AddXmlElementLevel2(ref doc, ref commandNode, X_INSTNAME, InstName);                
                 AddXmlElementLevel2(ref doc, ref commandNode, X_PK, UserPk);
@@ -367,7 +367,7 @@ namespace ZalsaNex
             try {
                 this.CommandId = cmd;
                 if (this.CommandId == DraneRenRemoteCmd.GetUserAttrRespCmd) {
-                    int sr = GetXmlValueInt(abstracts, BaseMessage<GetUserAttrResp>.X_STATUS);
+                    int sr = GetXmlValueInt(abstracts, X_STATUS);
                     this.StatusResultId = (DraneRenRemoteCmdResult)sr;
                     this.InstPk = GetXmlValueDecimal(abstracts, X_INSTPK);
                     this.InstName = GetXmlValueString(abstracts, X_INSTNAME);

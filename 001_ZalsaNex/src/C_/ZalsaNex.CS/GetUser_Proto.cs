@@ -37,8 +37,8 @@ namespace ZalsaNex
             XmlNode commandNode = null;
             try {                
                 CreateInitialXml(ref doc, ref commandNode);
-                AddXmlElementLevel2(ref doc, ref commandNode, BaseMessage<GetUserPkReq>.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref commandNode, BaseMessage<GetUserPkReq>.X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref commandNode, X_STATUS, StatusResultId2Str());
                 AddXmlElementLevel2(ref doc, ref commandNode, X_INSTNAME, institutionName);
                 AddXmlElementLevel2(ref doc, ref commandNode, X_USERNAME, this.userName);
                 returnByteArray = XmlDocument2ByteArray(doc);
@@ -57,7 +57,7 @@ namespace ZalsaNex
             try {
                 this.CommandId = cmd;
                 if (this.CommandId == DraneRenRemoteCmd.GetUserPkReqCmd) {
-                    int sr = GetXmlValueInt(abstracts, BaseMessage<GetUserPkReq>.X_STATUS);
+                    int sr = GetXmlValueInt(abstracts, X_STATUS);
                     this.StatusResultId = (DraneRenRemoteCmdResult)sr;
                     this.institutionName  = GetXmlValueString(abstracts, X_INSTNAME);
                     this.userName = GetXmlValueString(abstracts, X_USERNAME);

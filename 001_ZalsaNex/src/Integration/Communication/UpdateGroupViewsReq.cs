@@ -49,7 +49,7 @@ namespace ZalsaNex
             {
                 foreach ( GroupView_Object user in GroupViews)
                 {
-                    if (user.command != GroupView_Command.NoGroupView)
+                    if (user.command != GroupView_Command.None)
                     {
                         //Code to create GroupViews elements 
                         System.Xml.XmlNode userNode = doc.CreateElement(X_GROUP);

@@ -49,7 +49,7 @@ namespace ZalsaNex
             {
                 foreach ( UserGroup_Object user in UserGroups)
                 {
-                    if (user.command != UserGroup_Command.NoUserGroup)
+                    if (user.command != UserGroup_Command.None)
                     {
                         //Code to create UserGroups elements 
                         System.Xml.XmlNode userNode = doc.CreateElement(X_USER);

@@ -97,7 +97,7 @@ namespace ZalsaNex
             {
                 foreach (UserGroup_Object uGroup in UserGroups)
                 {
-                    if (uGroup.command != UserGroup_Command.Nothing)
+                    if (uGroup.command != UserGroup_Command.None)
                     {
                         XmlNode groupNode = doc.CreateElement(X_GROUP);
                         XmlNode groupPkNode = doc.CreateElement(X_PK);

@@ -54,11 +54,11 @@ namespace ZalsaNex
             {
                 CreateInitialXml(ref doc, ref Level1);    // create the InitialXML
 
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_STATUS, StatusResultId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_PK, UserPk);
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_PASSWORD, CurrentPassword);
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_NEWPASSWORD, NewPassword);
+                AddXmlElementLevel2(ref doc, ref Level1, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_PK, UserPk);
+                AddXmlElementLevel2(ref doc, ref Level1, X_PASSWORD, CurrentPassword);
+                AddXmlElementLevel2(ref doc, ref Level1, X_NEWPASSWORD, NewPassword);
 
                 theData = XmlDocument2ByteArray(doc);
             }
@@ -81,12 +81,12 @@ namespace ZalsaNex
 
                 if (CommandId == DraneRenRemoteCmd.ChangePasswordReqCmd)
                 {
-                    int statusId = GetXmlValueInt(abstracts, ZalsaNex.X_STATUS);
+                    int statusId = GetXmlValueInt(abstracts, X_STATUS);
                     StatusResultId = (DraneRenRemoteCmdResult) statusId;
 
-                    UserPk = GetXmlValueDecimal(abstracts, ZalsaNex.X_PK);
-                    CurrentPassword = GetXmlValueString(abstracts, ZalsaNex.X_PASSWORD);
-                    NewPassword = GetXmlValueString(abstracts, ZalsaNex.X_NEWPASSWORD);
+                    UserPk = GetXmlValueDecimal(abstracts, X_PK);
+                    CurrentPassword = GetXmlValueString(abstracts, X_PASSWORD);
+                    NewPassword = GetXmlValueString(abstracts, X_NEWPASSWORD);
 
                 }
                 else

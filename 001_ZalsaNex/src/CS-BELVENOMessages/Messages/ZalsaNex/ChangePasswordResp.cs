@@ -43,8 +43,8 @@ namespace ZalsaNex
             {
                 CreateInitialXml(ref doc, ref Level1);    // create the InitialXML
 
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_STATUS, StatusResultId2Str());
   
                 theData = XmlDocument2ByteArray(doc);
             }
@@ -68,7 +68,7 @@ namespace ZalsaNex
 
                 if (CommandId == DraneRenRemoteCmd.ChangePasswordRespCmd)
                 {
-                    int statusId = GetXmlValueInt(abstracts, ZalsaNex.X_STATUS);
+                    int statusId = GetXmlValueInt(abstracts, X_STATUS);
                     StatusResultId = (DraneRenRemoteCmdResult) statusId;
         
                 }

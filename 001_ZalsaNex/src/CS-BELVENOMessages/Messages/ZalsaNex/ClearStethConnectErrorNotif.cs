@@ -51,11 +51,11 @@ namespace ZalsaNex
             {
                 CreateInitialXml(ref doc, ref Level1);    // create the InitialXML
 
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_STATUS, StatusResultId2Str());
                 //NOTE: Turns out .Net XmlDocument.BuildNodeContent does not handle conversion of int enums 
                 //  to string enu string so we have to convert it manually below.
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_REASON, ClearStethConnectErrorEnum2Str(_reason));
+                AddXmlElementLevel2(ref doc, ref Level1, X_REASON, ClearStethConnectErrorEnum2Str(_reason));
                 
                 theData = XmlDocument2ByteArray(doc);
             }
@@ -74,11 +74,11 @@ namespace ZalsaNex
 
                 if (CommandId == DraneRenRemoteCmd.ClearStethConnectErrorNotifCmd)
                 {
-                    int statusId = GetXmlValueInt(abstracts, ZalsaNex.X_STATUS);
+                    int statusId = GetXmlValueInt(abstracts, X_STATUS);
                     StatusResultId = (DraneRenRemoteCmdResult)statusId;
                     try
                     {
-                        _reason = (ClearStethConnectErrorEnum)GetXmlValueInt(abstracts, ZalsaNex.X_REASON);
+                        _reason = (ClearStethConnectErrorEnum)GetXmlValueInt(abstracts, X_REASON);
                     }
                     catch
                     {

@@ -64,15 +64,15 @@ namespace ZalsaNex
             {
                 CreateInitialXml(ref doc, ref Level1);    // create the InitialXML
 
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_STATUS, StatusResultId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_LOCALUSERID, _localUserId);
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_SENDTOUSERID, _sendToUserId);
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_CONFERENCEID, _conferenceId);
+                AddXmlElementLevel2(ref doc, ref Level1, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_LOCALUSERID, _localUserId);
+                AddXmlElementLevel2(ref doc, ref Level1, X_SENDTOUSERID, _sendToUserId);
+                AddXmlElementLevel2(ref doc, ref Level1, X_CONFERENCEID, _conferenceId);
                 //NOTE: Turns out .Net XmlDocument.BuildNodeContent does not handle conversion of int enums 
                 //  to string enum so we have to convert it manually below.
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_ACTION, ClearStethConnAction2Str(_action));
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_TYPE, (Int32)_type);
+                AddXmlElementLevel2(ref doc, ref Level1, X_ACTION, ClearStethConnAction2Str(_action));
+                AddXmlElementLevel2(ref doc, ref Level1, X_TYPE, (Int32)_type);
                 
                 theData = XmlDocument2ByteArray(doc);
             }
@@ -92,13 +92,13 @@ namespace ZalsaNex
 
                 if (CommandId == DraneRenRemoteCmd.ClearStethConnectionMsgCmd)
                 {
-                    int statusId = GetXmlValueInt(abstracts, ZalsaNex.X_STATUS);
+                    int statusId = GetXmlValueInt(abstracts, X_STATUS);
                     StatusResultId = (DraneRenRemoteCmdResult)statusId;
-                    _localUserId = GetXmlValueDecimal(abstracts, ZalsaNex.X_LOCALUSERID);
-                    _sendToUserId = GetXmlValueDecimal(abstracts, ZalsaNex.X_SENDTOUSERID);
-                    _conferenceId = GetXmlValueInt(abstracts, ZalsaNex.X_CONFERENCEID);
-                    _action = (ClearStethConnActionEnum)GetXmlValueInt(abstracts, ZalsaNex.X_ACTION);
-                    _type = (ClearStethConnTypeEnum)GetXmlValueInt(abstracts, ZalsaNex.X_TYPE);
+                    _localUserId = GetXmlValueDecimal(abstracts, X_LOCALUSERID);
+                    _sendToUserId = GetXmlValueDecimal(abstracts, X_SENDTOUSERID);
+                    _conferenceId = GetXmlValueInt(abstracts, X_CONFERENCEID);
+                    _action = (ClearStethConnActionEnum)GetXmlValueInt(abstracts, X_ACTION);
+                    _type = (ClearStethConnTypeEnum)GetXmlValueInt(abstracts, X_TYPE);
                 }
                 else
                 {

@@ -81,13 +81,13 @@ namespace ZalsaNex
             {
                 CreateInitialXml(ref doc, ref Level1);    // create the InitialXML
 
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_STATUS, StatusResultId2Str());
                 //NOTE: Turns out .Net XmlDocument.BuildNodeContent does not handle conversion of int enums 
                 //  to string enum so we have to convert it manually below.
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_EQSETTING, ClearStethEqEnum2Str(_eqSetting));
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_LIMITERVALUE, _limiterValue);
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_ENABLEEQ, _enableEq);
+                AddXmlElementLevel2(ref doc, ref Level1, X_EQSETTING, ClearStethEqEnum2Str(_eqSetting));
+                AddXmlElementLevel2(ref doc, ref Level1, X_LIMITERVALUE, _limiterValue);
+                AddXmlElementLevel2(ref doc, ref Level1, X_ENABLEEQ, _enableEq);
 
 
 
@@ -110,18 +110,18 @@ namespace ZalsaNex
 
                 if (CommandId == DraneRenRemoteCmd.ClearStethEqSettingsNotifCmd)
                 {
-                    int statusId = GetXmlValueInt(abstracts, ZalsaNex.X_STATUS);
+                    int statusId = GetXmlValueInt(abstracts, X_STATUS);
                     StatusResultId = (DraneRenRemoteCmdResult)statusId;
                     try
                     {
-                        _eqSetting = (ClearStethEqEnum)GetXmlValueInt(abstracts, ZalsaNex.X_EQSETTING);
+                        _eqSetting = (ClearStethEqEnum)GetXmlValueInt(abstracts, X_EQSETTING);
                     }
                     catch
                     {
                         _eqSetting = ClearStethEqEnum.Unknown;
                     }
-                    _limiterValue = GetXmlValueInt(abstracts, ZalsaNex.X_LIMITERVALUE);
-                    _enableEq = GetXmlValueBool(abstracts, ZalsaNex.X_ENABLEEQ);
+                    _limiterValue = GetXmlValueInt(abstracts, X_LIMITERVALUE);
+                    _enableEq = GetXmlValueBool(abstracts, X_ENABLEEQ);
                 }
                 else
                 {

@@ -50,9 +50,9 @@ namespace ZalsaNex
             {
                 CreateInitialXml(ref doc, ref Level1);    // create the InitialXML
 
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_STATUS, StatusResultId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_TOKEN, GetSessionToken().ToString());
+                AddXmlElementLevel2(ref doc, ref Level1, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_TOKEN, GetSessionToken().ToString());
 
                 
                 theData = XmlDocument2ByteArray(doc);
@@ -73,9 +73,9 @@ namespace ZalsaNex
 
                 if (CommandId == DraneRenRemoteCmd.CloseUserSessionReqCmd)
                 {
-                    int statusId = GetXmlValueInt(abstracts, ZalsaNex.X_STATUS);
+                    int statusId = GetXmlValueInt(abstracts, X_STATUS);
                     StatusResultId = (DraneRenRemoteCmdResult)statusId;
-                    _SessionToken = GetXmlValueGuid(abstracts, ZalsaNex.X_TOKEN);
+                    _SessionToken = GetXmlValueGuid(abstracts, X_TOKEN);
                 }
                 else
                 {

@@ -63,15 +63,15 @@ namespace ZalsaNex
             {
                 CreateInitialXml(ref doc, ref Level1);    // create the InitialXML
 
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_STATUS, StatusResultId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_USERNAME, _userName);
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_INSTNAME, _instName);
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_USERID, _userId);
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_CONFERENCEID, _conferenceId);
+                AddXmlElementLevel2(ref doc, ref Level1, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_USERNAME, _userName);
+                AddXmlElementLevel2(ref doc, ref Level1, X_INSTNAME, _instName);
+                AddXmlElementLevel2(ref doc, ref Level1, X_USERID, _userId);
+                AddXmlElementLevel2(ref doc, ref Level1, X_CONFERENCEID, _conferenceId);
                 //NOTE: Turns out .Net XmlDocument.BuildNodeContent does not handle conversion of int enums 
                 //  to string enu string so we have to convert it manually below.
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_ACTION, ChangeActionEnum2Str(_changeAction));
+                AddXmlElementLevel2(ref doc, ref Level1, X_ACTION, ChangeActionEnum2Str(_changeAction));
                 
                 theData = XmlDocument2ByteArray(doc);
             }
@@ -91,15 +91,15 @@ namespace ZalsaNex
 
                 if (CommandId == DraneRenRemoteCmd.ConfStatusChangeNotifCmd)
                 {
-                    int statusId = GetXmlValueInt(abstracts, ZalsaNex.X_STATUS);
+                    int statusId = GetXmlValueInt(abstracts, X_STATUS);
                     StatusResultId = (DraneRenRemoteCmdResult)statusId;
-                    _userName = GetXmlValueString(abstracts, ZalsaNex.X_USERNAME);
-                    _instName = GetXmlValueString(abstracts, ZalsaNex.X_INSTNAME);
-                    _userId = GetXmlValueDecimal(abstracts, ZalsaNex.X_USERID);
-                    _conferenceId = GetXmlValueInt(abstracts, ZalsaNex.X_CONFERENCEID);
+                    _userName = GetXmlValueString(abstracts, X_USERNAME);
+                    _instName = GetXmlValueString(abstracts, X_INSTNAME);
+                    _userId = GetXmlValueDecimal(abstracts, X_USERID);
+                    _conferenceId = GetXmlValueInt(abstracts, X_CONFERENCEID);
                     try
                     {
-                        _changeAction = (ChangeActionEnum)GetXmlValueInt(abstracts, ZalsaNex.X_ACTION);
+                        _changeAction = (ChangeActionEnum)GetXmlValueInt(abstracts, X_ACTION);
                     }
                     catch
                     {

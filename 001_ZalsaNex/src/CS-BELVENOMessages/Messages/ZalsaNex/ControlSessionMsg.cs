@@ -45,9 +45,9 @@ namespace ZalsaNex
             {
                 CreateInitialXml(ref doc, ref Level1);    // create the InitialXML
 
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_STATUS, StatusResultId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_INSESSION, _inSession);
+                AddXmlElementLevel2(ref doc, ref Level1, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_INSESSION, _inSession);
 
                 
                 theData = XmlDocument2ByteArray(doc);
@@ -68,9 +68,9 @@ namespace ZalsaNex
 
                 if (CommandId == DraneRenRemoteCmd.ControlSessionMsgCmd)
                 {
-                    int statusId = GetXmlValueInt(abstracts, ZalsaNex.X_STATUS);
+                    int statusId = GetXmlValueInt(abstracts, X_STATUS);
                     StatusResultId = (DraneRenRemoteCmdResult)statusId;
-                    _inSession = GetXmlValueBool(abstracts, ZalsaNex.X_INSESSION);
+                    _inSession = GetXmlValueBool(abstracts, X_INSESSION);
                 }
                 else
                 {

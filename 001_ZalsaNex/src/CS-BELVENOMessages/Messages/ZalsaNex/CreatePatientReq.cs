@@ -62,14 +62,14 @@ namespace ZalsaNex
             {
                 CreateInitialXml(ref doc, ref Level1);    // create the InitialXML
 
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_STATUS, StatusResultId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_NAME, Name);
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_NUMBER, Number);
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_GENDER, Gender);
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_BIRTHDATE, Birthdate);
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_LOGGEDINUSERNAME, LoggedInUserName);
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_REFERRINGPHYS, ReferringPhys);
+                AddXmlElementLevel2(ref doc, ref Level1, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_NAME, Name);
+                AddXmlElementLevel2(ref doc, ref Level1, X_NUMBER, Number);
+                AddXmlElementLevel2(ref doc, ref Level1, X_GENDER, Gender);
+                AddXmlElementLevel2(ref doc, ref Level1, X_BIRTHDATE, Birthdate);
+                AddXmlElementLevel2(ref doc, ref Level1, X_LOGGEDINUSERNAME, LoggedInUserName);
+                AddXmlElementLevel2(ref doc, ref Level1, X_REFERRINGPHYS, ReferringPhys);
 
                 theData = XmlDocument2ByteArray(doc);
             }
@@ -91,14 +91,14 @@ namespace ZalsaNex
 
                 if (CommandId == DraneRenRemoteCmd.CreatePatientReqCmd)
                 {
-                    int statusId = GetXmlValueInt(abstracts, ZalsaNex.X_STATUS);
+                    int statusId = GetXmlValueInt(abstracts, X_STATUS);
                     StatusResultId = (DraneRenRemoteCmdResult)statusId;
-                    Name = GetXmlValueString(abstracts, ZalsaNex.X_NAME);
-                    Number = GetXmlValueString(abstracts, ZalsaNex.X_NUMBER);
-                    Gender = GetXmlValueString(abstracts, ZalsaNex.X_GENDER);
-                    Birthdate = GetXmlValueString(abstracts, ZalsaNex.X_BIRTHDATE);
-                    LoggedInUserName = GetXmlValueString(abstracts, ZalsaNex.X_LOGGEDINUSERNAME);
-                    ReferringPhys = GetXmlValueString(abstracts, ZalsaNex.X_REFERRINGPHYS);	
+                    Name = GetXmlValueString(abstracts, X_NAME);
+                    Number = GetXmlValueString(abstracts, X_NUMBER);
+                    Gender = GetXmlValueString(abstracts, X_GENDER);
+                    Birthdate = GetXmlValueString(abstracts, X_BIRTHDATE);
+                    LoggedInUserName = GetXmlValueString(abstracts, X_LOGGEDINUSERNAME);
+                    ReferringPhys = GetXmlValueString(abstracts, X_REFERRINGPHYS);	
                 }
                 else
                 {

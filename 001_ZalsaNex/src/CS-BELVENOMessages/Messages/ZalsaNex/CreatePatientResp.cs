@@ -49,10 +49,10 @@ namespace ZalsaNex
             {
                 CreateInitialXml(ref doc, ref Level1);    // create the InitialXML
 
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_COMMAND_ID, CommandId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_STATUS, StatusResultId2Str());
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_NAME, Name);
-                AddXmlElementLevel2(ref doc, ref Level1, ZalsaNex.X_NUMBER, Number);
+                AddXmlElementLevel2(ref doc, ref Level1, X_COMMAND_ID, CommandId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_STATUS, StatusResultId2Str());
+                AddXmlElementLevel2(ref doc, ref Level1, X_NAME, Name);
+                AddXmlElementLevel2(ref doc, ref Level1, X_NUMBER, Number);
 
                 
                 theData = XmlDocument2ByteArray(doc);
@@ -75,10 +75,10 @@ namespace ZalsaNex
 
                 if (CommandId == DraneRenRemoteCmd.CreatePatientRespCmd)
                 {
-                    int statusId = GetXmlValueInt(abstracts, ZalsaNex.X_STATUS);
+                    int statusId = GetXmlValueInt(abstracts, X_STATUS);
                     StatusResultId = (DraneRenRemoteCmdResult)statusId;
-                    Name = GetXmlValueString(abstracts, ZalsaNex.X_NAME);
-                    Number = GetXmlValueString(abstracts, ZalsaNex.X_NUMBER);
+                    Name = GetXmlValueString(abstracts, X_NAME);
+                    Number = GetXmlValueString(abstracts, X_NUMBER);
                 }
                 else
                 {

@@ -100,6 +100,11 @@ namespace ZalsaNex
 		Unused5
 	};
 
+	public static class UdpChannelType
+	{
+		public const int GMChatUdp = 1;
+	}
+
 	public enum UpdateType
 	{
 		None = 0,
