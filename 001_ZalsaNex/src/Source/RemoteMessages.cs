@@ -577,6 +577,7 @@ namespace ZalsaNex
 
     }
 
+    [Serializable]
     public struct Device_Struct
     {
         public decimal pk { get; set; }

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 
 namespace ZalsaNex
 {
+    [Serializable]
     public struct PacsUserProfile_Struct
     {
         public Decimal pk { get; set; }

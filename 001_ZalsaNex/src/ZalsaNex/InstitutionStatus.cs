@@ -2,6 +2,7 @@ using System;
 
 namespace ZalsaNex
 {
+    [Serializable]
     public class InstitutionStatus : IComparable<InstitutionStatus>
     {
         public String InstName

@@ -63,7 +63,7 @@ namespace ZalsaNex
                     }
 
                     Type definition = type.GetGenericTypeDefinition();
-                    return definition == typeof(Nullable<>) || definition.Assembly == typeof(SerializeMessage<T>).Assembly;
+                    return definition == typeof(Nullable<>) || definition == typeof(System.Collections.Generic.List<>) || definition.Assembly == typeof(SerializeMessage<T>).Assembly;
                 }
 
                 if (type.Assembly == typeof(SerializeMessage<T>).Assembly)

@@ -113,6 +113,7 @@ namespace ZalsaNex
 
 
 
+    [Serializable]
     public class UserGroup_Object
     {
         public decimal userPk { get; set; }

@@ -6,6 +6,7 @@ using System.Xml.Linq;
 
 namespace ZalsaNex
 {
+    [Serializable]
     public class GroupView_Object
     {
         public Decimal GroupPk_A { get; set; }

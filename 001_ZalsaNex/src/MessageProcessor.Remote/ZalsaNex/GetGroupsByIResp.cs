@@ -6,6 +6,7 @@ using System.Xml.Linq;
 
 namespace ZalsaNex
 {
+    [Serializable]
     public class GroupStatus : IComparable<GroupStatus>
     {
         public String GroupName { get; set; }

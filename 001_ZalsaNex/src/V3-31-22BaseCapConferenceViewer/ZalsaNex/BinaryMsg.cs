@@ -6,6 +6,7 @@ namespace ZalsaNex
     /* Classes in this file are used for transferring binary data 
      * As binary data doesn't fit nicely into XML it has its own class
      */
+    [Serializable]
     public class BinaryMsg : BaseMessage<BinaryMsg>
     {
         public const int BinaryMsg_HeaderLength = 16;

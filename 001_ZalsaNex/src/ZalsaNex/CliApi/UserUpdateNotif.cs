@@ -7,6 +7,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 namespace ZalsaNex
 {
+    [Serializable]
     public class DeviceItem: IComparable<DeviceItem>
     {
         public string DeviceName { get; set; }

@@ -1,5 +1,6 @@
 namespace ZalsaNex
 {
+    [System.Serializable]
     public class ConfParticipant
     {
         public decimal _userId;

@@ -126,6 +126,7 @@ namespace ZalsaNex
            
     }
 
+    [Serializable]
     public struct DeviceIcon_Struct
     {
         public String DeviceName { get; set; }

@@ -6,6 +6,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 namespace ZalsaNex
 {
+    [Serializable]
     public class UserStatus : IComparable<UserStatus>
     {
         public String UserName { get; set; }
