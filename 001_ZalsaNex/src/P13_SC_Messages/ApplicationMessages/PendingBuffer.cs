@@ -170,7 +170,7 @@ namespace ZalsaNex
                         }
                         _msgSize = DetermineMessageSize();
                         //determine how much was copied over
-                        sizeCopied = _msgSize - prevOffsetToWrite;
+                        sizeCopied = (_msgSize > 0) ? Math.Min(dataToCopy, _msgSize - prevOffsetToWrite) : dataToCopy;
                     }
                 }
             }
@@ -223,7 +223,7 @@ namespace ZalsaNex
                         }
                         _msgSize = DetermineMessageSize();
                         //determine how much was copied over
-                        sizeCopied = _msgSize - prevOffsetToWrite;
+                        sizeCopied = (_msgSize > 0) ? Math.Min(dataToCopy, _msgSize - prevOffsetToWrite) : dataToCopy;
                     }
                 }
             }
