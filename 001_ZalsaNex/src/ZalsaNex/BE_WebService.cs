@@ -644,7 +644,7 @@ namespace ZalsaNex
 					{
 						if (!string.IsNullOrEmpty (patientlist [i]))
 						{
-							string commafix = patientlist [i].Replace ("{", "");
+							string commafix = patientlist [i].Replace ("{", "").TrimStart (',');
 							string[] fields = commafix.Split (new Char[]{ ';' });
 							if (fields != null && fields.Length > 0)
 							{
