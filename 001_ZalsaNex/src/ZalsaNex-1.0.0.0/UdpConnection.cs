@@ -591,7 +591,7 @@ namespace ZalsaNex
                         _udpSocket.SendTo(sendBytes, sending_end_point);
                     }
 
-                    if (_udpSocket.Poll(100, SelectMode.SelectRead))
+                    if (_udpSocket.Poll(100000, SelectMode.SelectRead))
                     {
                         byte[] sharedBytes = new byte[65000];
                         int byte_count = _udpSocket.Receive(sharedBytes);
