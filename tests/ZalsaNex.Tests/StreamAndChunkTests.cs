@@ -9,18 +9,11 @@ namespace ZalsaNex.Tests
     // J2 stream reassembly, J3 file transfer in chunks, J5 binary data segments.
     public class StreamAndChunkTests
     {
-        private static byte[] LoginFrame()
-        {
-            LoginReq req = new LoginReq();
-            req.Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, "alice", "secret");
-            return req.GetXml();
-        }
-
         [Fact]
         public void PendingBufferReassemblesSplitFrame()
         {
-            byte[] frame = LoginFrame();
-            byte[] next = LoginFrame();
+            byte[] frame = XmlMessageTests.LoginFrame();
+            byte[] next = XmlMessageTests.LoginFrame();
             byte[] read1 = frame.Take(5).ToArray();
             byte[] read2 = frame.Skip(5).Take(20).ToArray();
             byte[] read3 = frame.Skip(25).Concat(next.Take(7)).ToArray();

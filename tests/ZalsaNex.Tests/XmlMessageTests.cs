@@ -6,7 +6,7 @@ namespace ZalsaNex.Tests
     // J1: XML wire messages framed with the 13-byte header.
     public class XmlMessageTests
     {
-        private static byte[] LoginFrame()
+        internal static byte[] LoginFrame()
         {
             LoginReq req = new LoginReq();
             req.Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, "alice", "secret", false, "HASH1");
