@@ -58,6 +58,7 @@ namespace Stubs
 
         private void Handle(byte[] data, IPEndPoint from)
         {
+            string conference;
             if (data.Length >= 8 && BitConverter.ToInt32(data, 0) == LinkCode && data.Length == 8 + BitConverter.ToInt32(data, 4))
             {
                 _links[from] = Encoding.ASCII.GetString(data, 8, data.Length - 8);
@@ -67,9 +68,8 @@ namespace Stubs
             {
                 Reply(Encoding.ASCII.GetBytes(from.Address + ":" + from.Port), from);
             }
-            else if (_links.ContainsKey(from))
+            else if (_links.TryGetValue(from, out conference))
             {
-                string conference = _links[from];
                 foreach (IPEndPoint peer in _links.Where(l => l.Value == conference && !l.Key.Equals(from)).Select(l => l.Key).ToList())
                 {
                     Reply(data, peer);

@@ -60,14 +60,14 @@ namespace ZalsaNex.Tests
             }
         }
 
-        private static void Connect(int serverPort, UdpConnectionType type, out Side caller, out Side callee, out string pIP, out int pPort)
+        private static void Connect(int serverPort, UdpConnectionType type, out Side caller, out Side callee)
         {
             caller = new Side { ServerPort = serverPort };
             callee = new Side { ServerPort = serverPort, Peer = caller };
             caller.Peer = callee;
 
             Assert.True(caller.Udp.EstablishUdpConnection(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, Loopback, serverPort,
-                caller.Send, type, false, out pIP, out pPort));
+                caller.Send, type, false, out caller.PublicIP, out caller.PublicPort));
             Assert.True(callee.Done.Wait(15000));
             Assert.True(caller.Done.Wait(15000));
             Assert.Null(callee.Failure);
@@ -81,17 +81,14 @@ namespace ZalsaNex.Tests
             using (Stubs.StunTurnServer server = new Stubs.StunTurnServer(0))
             {
                 Side caller, callee;
-                string pIP;
-                int pPort;
-                Connect(server.Port, UdpConnectionType.P2P, out caller, out callee, out pIP, out pPort);
+                Connect(server.Port, UdpConnectionType.P2P, out caller, out callee);
 
                 Assert.True(caller.Udp.IsPublicIPAndPortValid());
                 Assert.True(callee.Udp.IsPublicIPAndPortValid());
-                Assert.Equal(Loopback, pIP);
-                Assert.Equal(caller.Udp._localUdpPort, pPort);
+                Assert.Equal(Loopback, caller.PublicIP);
+                Assert.Equal(caller.Udp._localUdpPort, caller.PublicPort);
                 Assert.Equal(callee.Udp._localUdpPort, callee.PublicPort);
                 Assert.Equal(callee.Udp._localUdpPort, caller.Udp._udpDestinationEndPoint.Port);
-
             }
         }
 
@@ -101,9 +98,7 @@ namespace ZalsaNex.Tests
             using (Stubs.StunTurnServer server = new Stubs.StunTurnServer(0))
             {
                 Side caller, callee;
-                string pIP;
-                int pPort;
-                Connect(server.Port, UdpConnectionType.Turn, out caller, out callee, out pIP, out pPort);
+                Connect(server.Port, UdpConnectionType.Turn, out caller, out callee);
                 Assert.Equal(server.Port, caller.Udp._udpDestinationEndPoint.Port);
 
                 caller.Udp._udpSocket.SendTo(Encoding.ASCII.GetBytes("vitals 72 bpm"), caller.Udp._udpDestinationEndPoint);
