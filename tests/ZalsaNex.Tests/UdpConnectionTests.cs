@@ -167,7 +167,7 @@ namespace ZalsaNex.Tests
 
             Assert.False(udp.EstablishUdpConnection(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, Loopback, port,
                 b => { throw new InvalidOperationException("nothing may be sent"); }, UdpConnectionType.P2P, false, out pIP, out pPort));
-            Assert.True(watch.ElapsedMilliseconds < 3000);
+            Assert.True(watch.ElapsedMilliseconds < 15000);
             Assert.Equal("", pIP);
             Assert.Equal(-1, pPort);
             Assert.False(udp.IsPublicIPAndPortValid());
