@@ -40,6 +40,15 @@ namespace ZalsaNex.Tests
             PendingBuffer refused = new PendingBuffer(4096);
             refused.SavePooledBuffer(bad, 0, bad.Length, 0, bad.Length);
             Assert.False(refused.HasData());
+
+            // a first read that holds more than the declared message keeps that message
+            byte[] joined = frame.Concat(next.Take(7)).ToArray();
+            PendingBuffer whole = new PendingBuffer(4096);
+            whole.SaveBuffer(joined, 0, frame.Length);
+            Assert.Equal(frame, whole.GetMessage());
+            PendingBuffer pooled = new PendingBuffer(4096);
+            pooled.SavePooledBuffer(joined, 0, joined.Length, 0, frame.Length);
+            Assert.Equal(frame, pooled.GetMessage());
         }
 
         [Fact]

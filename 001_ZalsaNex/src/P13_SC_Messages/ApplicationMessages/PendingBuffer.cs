@@ -85,7 +85,7 @@ namespace ZalsaNex
                     _buffer = new byte[_maxBufferSize];
                 }
 
-                int dataAvail = buf.Length - offset;
+                int dataAvail = Math.Min(buf.Length - offset, _buffer.Length);
                 Buffer.BlockCopy(buf, offset, _buffer, 0, dataAvail);
                 _nextOffsetToWrite = dataAvail;
             }
@@ -120,7 +120,7 @@ namespace ZalsaNex
                     _buffer = new byte[_maxBufferSize];
                 }
 
-                int dataAvail = bufferSize - msgOffset;
+                int dataAvail = Math.Min(bufferSize - msgOffset, _buffer.Length);
                 Buffer.BlockCopy(buf, bufferOffset+msgOffset, _buffer, 0, dataAvail);
                 _nextOffsetToWrite = dataAvail;
             }
