@@ -32,6 +32,17 @@ namespace ZalsaNex.Tests
             Assert.Equal("secret", reader.Password);
             Assert.False(reader.Force);
             Assert.Equal("HASH1", reader._hashedPassword);
+
+            // text outside ASCII survives the UTF-8 payload
+            LoginReq accented = new LoginReq();
+            accented.Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, "Zoë Müller", "pässwörd", false, "HASH1");
+            byte[] accentedFrame = accented.GetXml();
+            LoginReq accentedReader = new LoginReq();
+            MessageHeaderData accentedHeader = accentedReader.GetMessageHeader(accentedFrame);
+            Assert.Equal(accentedFrame.Length, accentedHeader.MessageLength);
+            accentedReader.InitfromXml(accentedFrame, accentedHeader);
+            Assert.Equal("Zoë Müller", accentedReader.UserName);
+            Assert.Equal("pässwörd", accentedReader.Password);
         }
 
         [Fact]

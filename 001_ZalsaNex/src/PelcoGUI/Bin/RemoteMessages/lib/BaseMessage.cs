@@ -655,7 +655,7 @@ namespace ZalsaNex
 
         protected byte[] String2ByteArray(string s)
         {
-            var encoding = new System.Text.ASCIIEncoding();
+            var encoding = new System.Text.UTF8Encoding();
             byte[] byteArr = encoding.GetBytes(s);
 
             return byteArr;
@@ -706,7 +706,7 @@ namespace ZalsaNex
         protected byte[] XmlDocument2ByteArray(XmlDocument doc)
         {
             string s2 = XmlDocument2String(doc);
-            int msgLen = s2.Length + 13;
+            int msgLen = System.Text.Encoding.UTF8.GetByteCount(s2) + 13;
 
             byte[] tmpByteArray = String2ByteArray(s2);
 
@@ -741,8 +741,8 @@ namespace ZalsaNex
             char[] chars = new char[byData.Length - 13];
 
             System.Text.Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
-            decoder.GetChars(byData, 13, chars.Length, chars, 0);
-            strData = new String(chars);
+            int charCount = decoder.GetChars(byData, 13, chars.Length, chars, 0);
+            strData = new String(chars, 0, charCount);
             return strData;
         }
 
