@@ -31,7 +31,7 @@ namespace ZalsaNex.Tests
                 "{" + string.Join(",", PatientKeys.Select(k => "\"" + k + "\":\"" + Value(k, n) + "\"")) + "}")) + "]}";
 
             WebServiceListPatientsResp resp = new WebServiceListPatientsResp();
-            resp.InitFromJSON(json);
+            Assert.True(resp.InitFromJSON(json));
 
             Assert.Equal(2, resp.Patients.Count);
             for (int n = 1; n <= 2; n++)
@@ -40,7 +40,7 @@ namespace ZalsaNex.Tests
             }
 
             WebServiceListPatientsResp failed = new WebServiceListPatientsResp();
-            failed.InitFromJSON("{\"error\":\"Session expired\"}");
+            Assert.False(failed.InitFromJSON("{\"error\":\"Session expired\"}"));
             Assert.Equal("session expired", failed.error);
             Assert.Empty(failed.Patients);
         }
@@ -49,19 +49,69 @@ namespace ZalsaNex.Tests
         public void LoginReqJsonReadsBack()
         {
             WebServiceLoginReq req = new WebServiceLoginReq();
-            req.Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, "dr.who", "pw-1", 42, "app-7", "192.0.2.5", "machine-9", "LIC-123", "00-1A-2B-3C-4D-5E");
+            req.Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, "dr.who", "p,w:1\"{x}\\", 42, "app-7", "192.0.2.5", "machine-9", "LIC-123", "00:1A:2B:3C:4D:5E");
 
             WebServiceLoginReq back = new WebServiceLoginReq();
-            back.InitFromJSON(req.GetJSON());
+            Assert.True(back.InitFromJSON(req.GetJSON()));
 
             Assert.Equal("dr.who", back.UserName);
-            Assert.Equal("pw-1", back.Password);
+            Assert.Equal("p,w:1\"{x}\\", back.Password);
             Assert.Equal(42, back.ProductId);
             Assert.Equal("machine-9", back.MachineId);
             Assert.Equal("192.0.2.5", back.IpAddress);
-            Assert.Equal("00-1A-2B-3C-4D-5E", back.MACAddress);
+            Assert.Equal("00:1A:2B:3C:4D:5E", back.MACAddress);
             Assert.Equal("LIC-123", back.LicenseKey);
             Assert.Equal("app-7", back.ApplicationId);
+        }
+
+        [Fact]
+        public void PhysicianRepliesKeepValuesWithCommas()
+        {
+            WebServiceListPhysiciansResp list = new WebServiceListPhysiciansResp();
+            Assert.True(list.InitFromJSON("{\"physicians\":[{\"physiciandbid\":5,\"physicianid\":\"D1\",\"fullname\":\"Smith, John\",\"city\":\"Reno\"," +
+                "\"specialties\":\"cardiology, nephrology\",\"viewallpatients\":true},{\"physiciandbid\":6,\"physicianid\":\"D2\",\"fullname\":\"Roe\"}]}"));
+            Assert.Equal(2, list.Physicians.Count);
+            WSPhysician first = list.Physicians[0];
+            Assert.Equal(new object[] { 5, "D1", "Smith, John", "Reno", "cardiology, nephrology", true },
+                new object[] { first.PhysicianDBID, first.PhysicianID, first.FullName, first.City, first.Specialties, first.ViewAllPatients });
+            Assert.Equal(6, list.Physicians[1].PhysicianDBID);
+            Assert.Equal("D2", list.Physicians[1].PhysicianID);
+
+            WebServicePatientPhysiciansResp assigned = new WebServicePatientPhysiciansResp();
+            Assert.True(assigned.InitFromJSON("{\"physicians\":[{\"physicianid\":\"D1\",\"physicianname\":\"Smith, John\"},{\"physicianid\":\"D2\",\"physicianname\":\"Roe\"}]}"));
+            Assert.Equal(new[] { "D1:Smith, John", "D2:Roe" }, assigned.PatientPhysicians.Select(p => p.PhysicianID + ":" + p.FullName).ToArray());
+        }
+
+        [Fact]
+        public void FlatRepliesReportSuccessfulParse()
+        {
+            WebServiceLoginResp login = new WebServiceLoginResp();
+            Assert.True(login.InitFromJSON("{\"login\":\"ok\",\"user\":\"Roe, Ann\",\"token\":\"T1\"}"));
+            Assert.Equal("Roe, Ann", login.UserName);
+            Assert.Equal("T1", login.Token);
+            WebServiceEmergencyLoginResp emergency = new WebServiceEmergencyLoginResp();
+            Assert.True(emergency.InitFromJSON("{\"login\":\"ok\",\"token\":\"T2\"}"));
+            Assert.Equal("T2", emergency.Token);
+            WebServiceLogoutResp logout = new WebServiceLogoutResp();
+            Assert.True(logout.InitFromJSON("{\"logout\":\"ok\"}"));
+            Assert.Equal("ok", logout.LogoutStatus);
+            WebServiceVerifyResp verify = new WebServiceVerifyResp();
+            Assert.True(verify.InitFromJSON("{\"authorization\":\"granted\"}"));
+            Assert.Equal("granted", verify.VerifyStatus);
+            WebServiceSavePatientResp saved = new WebServiceSavePatientResp();
+            Assert.True(saved.InitFromJSON("{\"success\":1,\"patientdbid\":\"77\",\"failed\":0}"));
+            Assert.Equal("77", saved.PatientDBID);
+            WebServiceAssignPhysicianResp assigned = new WebServiceAssignPhysicianResp();
+            Assert.True(assigned.InitFromJSON("{\"action\":\"assign_provider\",\"failed\":0,\"error\":\"\",\"success\":1}"));
+            Assert.Equal(1, assigned.Success);
+        }
+
+        [Fact]
+        public void SavePatientUrlEncodesValues()
+        {
+            WebServiceSavePatientReq req = new WebServiceSavePatientReq();
+            req.Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, "P1", "Roe & Sons", "Ann Marie", "F", "1980-01-02", address1: "1+2=3 Main");
+            Assert.Equal("patientID=P1&lastName=Roe+%26+Sons&firstName=Ann+Marie&sex=F&dob=1980-01-02&address1=1%2B2%3D3+Main", req.GetURL());
         }
     }
 }

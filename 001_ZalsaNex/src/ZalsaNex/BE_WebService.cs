@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 
 namespace ZalsaNex
@@ -339,6 +340,7 @@ namespace ZalsaNex
 						}
 					}
 				}
+				Result = true;
 			}
 			return Result;
 		}
@@ -732,6 +734,7 @@ namespace ZalsaNex
 							}
 						}
 					}
+					Result = true;
 				}
 			}
 
@@ -826,6 +829,8 @@ namespace ZalsaNex
 			bool Result = false;
 			this.JSON = json;
 					
+			json = json.Replace("\",", "\n");
+			json = json.Replace(",\"", "\n\"");
 			json = json.Replace("\"", "");
 			
 			if (json.StartsWith("{physicians:[]"))
@@ -856,8 +861,8 @@ namespace ZalsaNex
 					{
 						if (!string.IsNullOrEmpty (physicianlist [i]))
 						{
-							string commafix = physicianlist [i].Replace ("{", "");
-							string[] fields = commafix.Split (new Char[]{ ',' });
+							string commafix = physicianlist [i].Replace ("{", "").TrimStart (',');
+							string[] fields = commafix.Split (new Char[]{ '\n' });
 							if (fields != null && fields.Length > 0)
 							{
 								WSPhysician physician = new WSPhysician ();
@@ -914,6 +919,7 @@ namespace ZalsaNex
 							}
 						}
 					}
+					Result = true;
 				}
 			}
 
@@ -1023,20 +1029,21 @@ namespace ZalsaNex
 			bool Result = false;
 			this.StatusResultId = DraneRenRemoteCmdResult.Fail;
 						
-			json = json.Replace("\"", "");
-			json = json.Replace("{", "");
-			json = json.Replace("}", "");
+			json = json.Trim();
+			json = json.TrimStart('{');
+			json = json.TrimEnd('}');
 			
-			string[] fields = json.Split(new Char[]{','});
+			// split on the commas outside the quoted values
+			string[] fields = Regex.Split(json, ",(?=(?:(?:[^\"\\\\]|\\\\.)*\"(?:[^\"\\\\]|\\\\.)*\")*(?:[^\"\\\\]|\\\\.)*$)");
 			if (fields != null && fields.Length > 0)
 			{
 				for (int i = 0; i < fields.Length; i ++)
 				{
-					string[] items = fields[i].Split(new Char[]{':'});
+					string[] items = fields[i].Split(new Char[]{':'}, 2);
 					if (items != null && items.Length == 2)
 					{
-						string key = items[0].Trim().ToLower();
-						string value = items[1].Trim();
+						string key = items[0].Trim().Trim('"').ToLower();
+						string value = Regex.Unescape(Regex.Replace(items[1].Trim(), "^\"(.*)\"$", "$1"));
 						if (key == "username")
 						{
 							this.UserName = value;
@@ -1071,6 +1078,7 @@ namespace ZalsaNex
 						}
 					}
 				}
+				Result = true;
 			}
 
 			return Result;

@@ -91,10 +91,12 @@ namespace ZalsaNex
             bool success = false;
 
             JSON = json;
+            json = json.Replace("\",", "\n");
+            json = json.Replace(",\"", "\n\"");
             json = json.Replace("\"", "");
             json = json.Replace("{", "");
             json = json.Replace("}", "");
-            string[] items = json.Split(new char[] { ',' });
+            string[] items = json.Split(new char[] { '\n' });
             if (items != null && items.Length > 0)
             {
                 for (int i = 0; i < items.Length; i++)
@@ -145,6 +147,7 @@ namespace ZalsaNex
                         CONiView = coniview;
                     }
                 }
+                success = true;
             }
             return success;
 

@@ -92,6 +92,7 @@ namespace ZalsaNex
                         }
                     }
                 }
+                success = true;
             }
             return success;
 

@@ -71,6 +71,8 @@ namespace ZalsaNex
 
             JSON = json;
 
+            json = json.Replace("\",", "\n");
+            json = json.Replace(",\"", "\n\"");
             json = json.Replace("\"", "");
             if (json.StartsWith("{physicians:[]"))
             {
@@ -101,8 +103,8 @@ namespace ZalsaNex
                         if (!string.IsNullOrEmpty(thirdSplit[i]))
                         {
                             WSPatientPhysicians physician;
-                            string oneRecord = thirdSplit[i].Replace("{", "");
-                            string[] subItems = oneRecord.Split(new char[] { ',' });
+                            string oneRecord = thirdSplit[i].Replace("{", "").TrimStart(',');
+                            string[] subItems = oneRecord.Split(new char[] { '\n' });
                             if (subItems != null && subItems.Length > 0)
                             {
                                 physician = new WSPatientPhysicians();
@@ -127,6 +129,7 @@ namespace ZalsaNex
                             }
                         }
                     }
+                    success = true;
                 }
             }
             return success;

@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 
 namespace ZalsaNex
 {
@@ -123,75 +124,75 @@ namespace ZalsaNex
         //-----------------------------------------------------------------------
         public string GetURL()
         {
-            string req = "patientID=" + PatientID + "&lastName=" + LastName +
-                "&firstName=" + firstName + "&sex=" + Sex + "&dob=" + DOB;
+            string req = "patientID=" + WebUtility.UrlEncode(PatientID) + "&lastName=" + WebUtility.UrlEncode(LastName) +
+                "&firstName=" + WebUtility.UrlEncode(firstName) + "&sex=" + WebUtility.UrlEncode(Sex) + "&dob=" + WebUtility.UrlEncode(DOB);
             if (!string.IsNullOrEmpty(PatientDBID))
             {
-                req += "&patientDBID=" + PatientDBID;
+                req += "&patientDBID=" + WebUtility.UrlEncode(PatientDBID);
             }
             if (!string.IsNullOrEmpty(OtherID))
             {
-                req += "&otherID=" + OtherID;
+                req += "&otherID=" + WebUtility.UrlEncode(OtherID);
             }
             if (!string.IsNullOrEmpty(Address1))
             {
-                req += "&address1=" + Address1;
+                req += "&address1=" + WebUtility.UrlEncode(Address1);
             }
             if (!string.IsNullOrEmpty(Address2))
             {
-                req += "&address2=" + Address2;
+                req += "&address2=" + WebUtility.UrlEncode(Address2);
             }
             if (!string.IsNullOrEmpty(ZipCode))
             {
-                req += "&zipCode=" + ZipCode;
+                req += "&zipCode=" + WebUtility.UrlEncode(ZipCode);
             }
             if (!string.IsNullOrEmpty(City))
             {
-                req += "&city=" + City;
+                req += "&city=" + WebUtility.UrlEncode(City);
             }
             if (!string.IsNullOrEmpty(State))
             {
-                req += "&state=" + State;
+                req += "&state=" + WebUtility.UrlEncode(State);
             }
             if (!string.IsNullOrEmpty(Country))
             {
-                req += "&country=" + Country;
+                req += "&country=" + WebUtility.UrlEncode(Country);
             }
             if (!string.IsNullOrEmpty(Email))
             {
-                req += "&email=" + Email;
+                req += "&email=" + WebUtility.UrlEncode(Email);
             }
             if (!string.IsNullOrEmpty(Phone))
             {
-                req += "&phone=" + Phone;
+                req += "&phone=" + WebUtility.UrlEncode(Phone);
             }
             if (!string.IsNullOrEmpty(Height))
             {
-                req += "&height=" + Height;
+                req += "&height=" + WebUtility.UrlEncode(Height);
             }
             if (!string.IsNullOrEmpty(Weight))
             {
-                req += "&weight=" + Weight;
+                req += "&weight=" + WebUtility.UrlEncode(Weight);
             }
             if (!string.IsNullOrEmpty(BloodType))
             {
-                req += "&bloodType=" + BloodType;
+                req += "&bloodType=" + WebUtility.UrlEncode(BloodType);
             }
             if (!string.IsNullOrEmpty(BloodRH))
             {
-                req += "&bloodRh=" + BloodRH;
+                req += "&bloodRh=" + WebUtility.UrlEncode(BloodRH);
             }
             if (!string.IsNullOrEmpty(Allergies))
             {
-                req += "&allergies=" + Allergies;
+                req += "&allergies=" + WebUtility.UrlEncode(Allergies);
             }
             if (!string.IsNullOrEmpty(Alerts))
             {
-                req += "&alerts=" + Alerts;
+                req += "&alerts=" + WebUtility.UrlEncode(Alerts);
             }
             if (!string.IsNullOrEmpty(SSN))
             {
-                req += "&ssn=" + SSN;
+                req += "&ssn=" + WebUtility.UrlEncode(SSN);
             }
             return req;
         }

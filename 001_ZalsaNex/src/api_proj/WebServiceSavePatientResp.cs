@@ -106,6 +106,7 @@ namespace ZalsaNex
                         }
                     }
                 }
+                success = true;
             }
             return success;
 

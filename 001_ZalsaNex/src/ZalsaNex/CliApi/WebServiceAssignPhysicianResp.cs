@@ -97,6 +97,7 @@ namespace ZalsaNex
                         Error = error;
                     }
                 }
+                succeeded = true;
             }
 
             return succeeded;
