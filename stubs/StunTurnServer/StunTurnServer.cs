@@ -1,5 +1,5 @@
 // STAND-IN: a small replacement for the outside STUN/TURN server that UdpUtils
-// (001_ZalsaNex/src/ZalsaNex-1.0.0.0/UdpConnection.cs) talks to, which cannot be had here.
+// (src/ZalsaNex/UdpUtils.cs) talks to, which cannot be had here.
 // It serves on 127.0.0.1 only, with the protocol read from UdpUtils:
 //  - lookup: the datagram "msg" is answered with the ASCII text "ip:port" of its sender;
 //  - relay link: int32 0xDEAF, int32 N, N ASCII bytes of a conference id (little-endian)
