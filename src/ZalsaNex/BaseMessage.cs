@@ -377,8 +377,7 @@ namespace ZalsaNex
             Buffer.BlockCopy(msg, MESSAGE_HEADER_DATA_BYTES, transportMsg, 0, transportMsg.Length);
             TransportMessage tpm = SerializeMessage<TransportMessage>.ByteArray2Object(transportMsg);
 
-            T t = SerializeMessage<T>.ByteArray2Object(tpm.Obj);
-            return t;
+            return SerializeMessage<T>.ByteArray2Object(tpm.Obj);
         }
 
         protected byte[] GetByteStream(T t)
@@ -516,9 +515,9 @@ namespace ZalsaNex
         protected void AddXmlElementLevel2(ref XmlDocument doc, ref XmlNode commandNode,
                                      string tag, string value)
         {
-            XmlNode loginNode = doc.CreateElement(tag);
-            loginNode.AppendChild(doc.CreateTextNode(value));
-            commandNode.AppendChild(loginNode);
+            XmlNode elementNode = doc.CreateElement(tag);
+            elementNode.AppendChild(doc.CreateTextNode(value));
+            commandNode.AppendChild(elementNode);
         }
 
         protected void AddXmlElementLevel2(ref XmlDocument doc, ref XmlNode commandNode,
@@ -667,9 +666,9 @@ namespace ZalsaNex
         {
             InsertInt16InByteArr(bArr, MSG_CHECK_PATTERN, MSG_CHECK_PATTERN_OFFSET);
             InsertIntInByteArr(bArr, msgLen, MSG_LENGTH_OFFSET);
-            InsertInt16InByteArr(bArr, (Int16)(Int32)CommandId, MSG_COMMAND_ID_OFFSET);
-            InsertInt16InByteArr(bArr, (Int16)(int)SourceEndpoint, MSG_SOURCE_ENDPOINT_OFFSET);
-            InsertInt16InByteArr(bArr, (Int16)(int)DestinationEndpoint, MSG_DESTINATION_ENDPOINT_OFFSET);
+            InsertInt16InByteArr(bArr, (Int16)CommandId, MSG_COMMAND_ID_OFFSET);
+            InsertInt16InByteArr(bArr, (Int16)SourceEndpoint, MSG_SOURCE_ENDPOINT_OFFSET);
+            InsertInt16InByteArr(bArr, (Int16)DestinationEndpoint, MSG_DESTINATION_ENDPOINT_OFFSET);
             InsertByteInByteArr(bArr, Convert.ToByte(IsXml), MSG_IS_XML_OFFSET);
         }
 
@@ -706,7 +705,7 @@ namespace ZalsaNex
         protected byte[] XmlDocument2ByteArray(XmlDocument doc)
         {
             string s2 = XmlDocument2String(doc);
-            int msgLen = System.Text.Encoding.UTF8.GetByteCount(s2) + 13;
+            int msgLen = System.Text.Encoding.UTF8.GetByteCount(s2) + MESSAGE_HEADER_DATA_BYTES;
 
             byte[] tmpByteArray = String2ByteArray(s2);
 
@@ -719,7 +718,7 @@ namespace ZalsaNex
         
         protected byte[] ByteArrayEncapsulation(byte[] innerMsg)
         {
-            int msgLen = innerMsg.Length + 13;
+            int msgLen = innerMsg.Length + MESSAGE_HEADER_DATA_BYTES;
             byte[] byData = new Byte[msgLen];
             AddMessageHeader(ref byData, msgLen);
             Buffer.BlockCopy(innerMsg, 0, byData, MESSAGE_HEADER_DATA_BYTES, innerMsg.Length);
@@ -736,14 +735,11 @@ namespace ZalsaNex
 
         protected string ByteArray2String(byte[] byData)
         {
-            
-            string strData = "";
-            char[] chars = new char[byData.Length - 13];
+            char[] chars = new char[byData.Length - MESSAGE_HEADER_DATA_BYTES];
 
             System.Text.Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
-            int charCount = decoder.GetChars(byData, 13, chars.Length, chars, 0);
-            strData = new String(chars, 0, charCount);
-            return strData;
+            int charCount = decoder.GetChars(byData, MESSAGE_HEADER_DATA_BYTES, chars.Length, chars, 0);
+            return new String(chars, 0, charCount);
         }
 
         public bool ConvertByteArray2Xml(byte[] byData, ref XElement abstracts, MessageHeaderData mhd)
@@ -909,7 +905,7 @@ namespace ZalsaNex
 
             try
             {
-                retVal = (Int16)BitConverter.ToInt16(bArr, arrOffset);
+                retVal = BitConverter.ToInt16(bArr, arrOffset);
             }
             catch
             {
@@ -929,7 +925,7 @@ namespace ZalsaNex
 
             try
             {
-                retVal = (Int32)BitConverter.ToInt32(bArr, arrOffset);
+                retVal = BitConverter.ToInt32(bArr, arrOffset);
             }
             catch
             {
@@ -949,7 +945,7 @@ namespace ZalsaNex
 
             try
             {
-                retVal = (Int64)BitConverter.ToInt64(bArr, arrOffset);
+                retVal = BitConverter.ToInt64(bArr, arrOffset);
             }
             catch
             {

@@ -57,8 +57,8 @@ namespace ZalsaNex
 
                 _bMsg = new byte[msgLength];
 
-                InsertInt16InByteArr(_bMsg, 0x7CAB, 0); //Serial number - pattern
-                InsertIntInByteArr(_bMsg, msgLength, 2); //Serial number - size of entire message (bytes)
+                InsertInt16InByteArr(_bMsg, MSG_CHECK_PATTERN, MSG_CHECK_PATTERN_OFFSET); //Serial number - pattern
+                InsertIntInByteArr(_bMsg, msgLength, MSG_LENGTH_OFFSET); //Serial number - size of entire message (bytes)
                 InsertIntInByteArr(_bMsg, (int)CommandId, BinaryMsg_CommandIdOffset);
                 InsertIntInByteArr(_bMsg, _dataLength, BinaryMsg_DataLenOffset);
                 InsertIntInByteArr(_bMsg, _sequenceNumber, BinaryMsg_SequenceNumOffset);
@@ -81,13 +81,13 @@ namespace ZalsaNex
             {
                 try
                 {
-                    if (!IsCheckPatternValid(GetInt16FromByteArr(bArr, 0)))
+                    if (!IsCheckPatternValid(GetInt16FromByteArr(bArr, MSG_CHECK_PATTERN_OFFSET)))
                     {
                         return false;
                     }
                     else
                     {
-                        var iMsgLen = GetIntFromByteArr(bArr, 2);
+                        var iMsgLen = GetIntFromByteArr(bArr, MSG_LENGTH_OFFSET);
                         if (bArr.Length >= iMsgLen)
                         {
                             _bMsg = new byte[iMsgLen];

@@ -164,7 +164,7 @@ namespace ZalsaNex
                         int prevOffsetToWrite = _nextOffsetToWrite;
                         _nextOffsetToWrite += dataToCopy;
 
-                        if (IsCheckPatternValid(GetInt16FromByteArr(_buffer,0)) == false)
+                        if (IsCheckPatternValid(GetInt16FromByteArr(_buffer,MSG_CHECK_PATTERN_OFFSET)) == false)
                         {
                             throw new IndexOutOfRangeException("Invalid Check Pattern");
                         }
@@ -217,7 +217,7 @@ namespace ZalsaNex
                         int prevOffsetToWrite = _nextOffsetToWrite;
                         _nextOffsetToWrite += dataToCopy;
 
-                        if (IsCheckPatternValid(GetInt16FromByteArr(_buffer,0)) == false)
+                        if (IsCheckPatternValid(GetInt16FromByteArr(_buffer,MSG_CHECK_PATTERN_OFFSET)) == false)
                         {
                             throw new IndexOutOfRangeException("Invalid Check Pattern");
                         }
@@ -277,9 +277,9 @@ namespace ZalsaNex
             try
             {
                 if ((_buffer != null)
-                    && (_nextOffsetToWrite >= 13)) //CHECK 2 + TOTALLEN 4 + Command_ID 1 + STATUS 4 + FILENAME 2 
+                    && (_nextOffsetToWrite >= MESSAGE_HEADER_DATA_BYTES))
                 {
-                    msgSize = BitConverter.ToInt32(_buffer, 2);
+                    msgSize = BitConverter.ToInt32(_buffer, MSG_LENGTH_OFFSET);
                 }
             }
             catch

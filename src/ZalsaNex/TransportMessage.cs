@@ -25,18 +25,16 @@ namespace ZalsaNex
         public override TransportMessage GetObjectInstance(byte[] msg)
 
         {
-            TransportMessage tmpMsg = SerializeMessage<TransportMessage>.ByteArray2Object(msg);
-            return tmpMsg;
+            return SerializeMessage<TransportMessage>.ByteArray2Object(msg);
 
         }
 
         public TransportMessage GetObjectInstanceWithHeader(byte[] msg)
         {
             // We have to get rid of the HeaderInfo using this messy calculation
-            byte[] truncation = new byte[msg.Length - 13];
-            Buffer.BlockCopy(msg, 13, truncation, 0, truncation.Length); 
-            TransportMessage tmpMsg = SerializeMessage<TransportMessage>.ByteArray2Object(truncation);
-            return tmpMsg;
+            byte[] truncation = new byte[msg.Length - MESSAGE_HEADER_DATA_BYTES];
+            Buffer.BlockCopy(msg, MESSAGE_HEADER_DATA_BYTES, truncation, 0, truncation.Length); 
+            return SerializeMessage<TransportMessage>.ByteArray2Object(truncation);
         }
         public override byte[] GetTransportByteStream()
         {
@@ -51,7 +49,7 @@ namespace ZalsaNex
             // this will return a 31915 short message: We need to honor the standard format that the server expects
             // 16 bit number that has the following bit pattern
             //0111110010101011 (31,915 or 7CAB) that the remote device has to receive.
-            return 31915;
+            return MSG_CHECK_PATTERN;
         }
     }
 }
