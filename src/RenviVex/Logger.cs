@@ -39,7 +39,7 @@ namespace RenviVex
             {
                 if( _instance == null)
                 {
-                    _instance = new RenviVex.Logger();
+                    _instance = new Logger();
                     GetFilter();
                 }
     
@@ -109,8 +109,7 @@ namespace RenviVex
             {
                 index = number.ToString();
             }
-            string FileName = String.Format(LOG_FILE_NAME, index);   
-            return FileName;
+            return String.Format(LOG_FILE_NAME, index);
         }
         private void ShiftFiles(string fullPath)
         {
@@ -123,11 +122,8 @@ namespace RenviVex
             // Start at log3, shift to log4.  Then, log2->log3, log1->log2.  Finally, log->log1
             for (int MoveToNum = MAX_FILES - 1; MoveToNum > 0; MoveToNum--)
             {
-                int MoveFromNumber = MoveToNum;
-                int MoveTonumber = MoveToNum - 1;
-
-                string MoveTo = fullPath + GetLogFileName(MoveFromNumber);
-                string MoveFrom = fullPath + GetLogFileName(MoveTonumber);
+                string MoveTo = fullPath + GetLogFileName(MoveToNum);
+                string MoveFrom = fullPath + GetLogFileName(MoveToNum - 1);
                 if (File.Exists(MoveFrom))
                 {
                     File.Move(MoveFrom, MoveTo);
@@ -161,7 +157,7 @@ namespace RenviVex
                 {
                     logFile = new FileInfo(path + GetLogFileName(0));
 
-                    if (logFile.Exists && logFile.Length >= ONEMB)
+                    if (logFile.Exists && logFile.Length >= TARGET_MAX_FILE_LEN)
                     {
                         ShiftFiles(path);
 

@@ -209,9 +209,7 @@ namespace ZalsaNex
 
         private decimal GetUniqueConferenceId()
         {
-            Guid myGuid = GetConvertableGuid();
-            decimal conferenceId = GuidToDecimal(myGuid);
-            return conferenceId;
+            return GuidToDecimal(GetConvertableGuid());
         }
 
         private Guid GetConvertableGuid()
@@ -222,9 +220,7 @@ namespace ZalsaNex
             string guidString = myGuid.ToString();
             string[] guidParts = guidString.Split('-');
             string newGuid = string.Format("{0}-{1}-{2}-{3}-{4}", GUID_SEC0, GUID_SEC1, GUID_SEC2, guidParts[3], guidParts[4]);
-            var testGuid = new Guid(newGuid);
-
-            return testGuid;
+            return new Guid(newGuid);
         }
 
         private decimal GuidToDecimal(Guid guid)
@@ -317,8 +313,7 @@ namespace ZalsaNex
                         ucReq.Init(sourceEndpoint, destinationEndpoint, _publicIP, _publicUdpPort, _localIP, _localUdpPort, false, 
                                     UdpChannelType.GMChatUdp, stunSvr, stunSvrPort, connectionType, _conferenceId, bypassSTUNServer);                        
 
-                        byte[] payLoad;
-                        payLoad = ucReq.GetXml();
+                        byte[] payLoad = ucReq.GetXml();
                         sendRemoteMethod(payLoad);
 
                         ret = true;
@@ -402,8 +397,7 @@ namespace ZalsaNex
                             //We got our ip, now send response to caller
                             UdpConnectionResp ucResp = new UdpConnectionResp();
                             ucResp.Init(ucReq.DestinationEndpoint, ucReq.SourceEndpoint, DraneRenRemoteCmdResult.Success, _publicIP, _publicUdpPort, _localIP, _localUdpPort, UdpChannelType.GMChatUdp, ucReq._connectionType);
-                            byte[] payLoad;
-                            payLoad = ucResp.GetXml();
+                            byte[] payLoad = ucResp.GetXml();
                             sendRemoteMethod(payLoad);
 
                             IPAddress destinationAdress = null;
