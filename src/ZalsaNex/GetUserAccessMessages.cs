@@ -58,7 +58,7 @@ namespace ZalsaNex
                 if (this.CommandId == DraneRenRemoteCmd.GetUserAccessReqCmd) {
                     int sr = GetXmlValueInt(abstracts, X_STATUS);
                     this.StatusResultId = (DraneRenRemoteCmdResult)sr;
-                    this.userPk = (decimal)GetXmlValueDecimal(abstracts, X_USER);
+                    this.userPk = GetXmlValueDecimal(abstracts, X_USER);
 
                 }
                 else {
@@ -129,7 +129,7 @@ namespace ZalsaNex
                 if (this.CommandId == DraneRenRemoteCmd.GetUserAccessRespCmd) {
                     int sr = GetXmlValueInt(abstracts, X_STATUS);
                     this.StatusResultId = (DraneRenRemoteCmdResult)sr;
-                    this.pacsUserProfilePk = (decimal)GetXmlValueDecimal(abstracts, X_PACSUSERPROFILEPK);
+                    this.pacsUserProfilePk = GetXmlValueDecimal(abstracts, X_PACSUSERPROFILEPK);
 
                 }
                 else {

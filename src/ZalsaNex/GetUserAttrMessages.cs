@@ -95,7 +95,7 @@ namespace ZalsaNex
                 if (this.CommandId == DraneRenRemoteCmd.GetUserAttrReqCmd) {
                     int sr = GetXmlValueInt(abstracts, X_STATUS);
                     this.StatusResultId = (DraneRenRemoteCmdResult)sr;
-                    this.userPk = (decimal)GetXmlValueDecimal(abstracts, X_PK);
+                    this.userPk = GetXmlValueDecimal(abstracts, X_PK);
                     this.GetDeviceIcons(ref abstracts);
 
                 }
