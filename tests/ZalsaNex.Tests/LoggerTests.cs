@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ZalsaNex.Tests
 {
-    // J8: the file logger, run as it is: no LogFilter in the registry, so every line is logged,
+    // The file logger, run as it is: no LogFilter in the registry, so every line is logged,
     // into its Windows folder taken literally under the working folder.
     public class LoggerTests : IDisposable
     {

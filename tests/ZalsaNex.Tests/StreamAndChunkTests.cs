@@ -6,7 +6,7 @@ using ZalsaNex;
 
 namespace ZalsaNex.Tests
 {
-    // J2 stream reassembly, J3 file transfer in chunks, J5 binary data segments.
+    // Stream reassembly, file transfer in chunks, binary data segments.
     public class StreamAndChunkTests
     {
         [Fact]

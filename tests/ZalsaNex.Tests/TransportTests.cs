@@ -6,7 +6,7 @@ using ZalsaNex;
 
 namespace ZalsaNex.Tests
 {
-    // J4: binary transport through BinaryFormatter inside TransportMessage.
+    // Binary transport through BinaryFormatter inside TransportMessage.
     public class TransportTests
     {
         private static UserStatus User(string name, decimal pk, params DeviceItem[] devices)

@@ -9,7 +9,7 @@ using ZalsaNex;
 
 namespace ZalsaNex.Tests
 {
-    // J7: UDP connection between two endpoints through the STUN/TURN stand-in (stubs/StunTurnServer).
+    // UDP connection between two endpoints through the STUN/TURN stand-in (stubs/StunTurnServer).
     public class UdpConnectionTests
     {
         private const string Loopback = "127.0.0.1";

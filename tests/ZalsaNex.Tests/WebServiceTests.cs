@@ -4,7 +4,7 @@ using ZalsaNex;
 
 namespace ZalsaNex.Tests
 {
-    // J6: back-end web service bodies.
+    // Back-end web service bodies.
     public class WebServiceTests
     {
         private static readonly string[] PatientKeys =

@@ -3,7 +3,7 @@ using ZalsaNex;
 
 namespace ZalsaNex.Tests
 {
-    // J1: XML wire messages framed with the 13-byte header.
+    // XML wire messages framed with the 13-byte header.
     public class XmlMessageTests
     {
         internal static byte[] LoginFrame()
