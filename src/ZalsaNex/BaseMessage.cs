@@ -654,10 +654,7 @@ namespace ZalsaNex
 
         protected byte[] String2ByteArray(string s)
         {
-            var encoding = new System.Text.UTF8Encoding();
-            byte[] byteArr = encoding.GetBytes(s);
-
-            return byteArr;
+            return System.Text.Encoding.UTF8.GetBytes(s);
         }
         #endregion
 
@@ -727,9 +724,8 @@ namespace ZalsaNex
 
         protected byte[] GenerateMessageHeader(Int32 msgLength)
         {
-            int msgHeaderLen = MESSAGE_HEADER_DATA_BYTES;
-            byte[] byMessageHeaderData = new Byte[msgHeaderLen];
-            AddMessageHeader(ref byMessageHeaderData, msgLength + msgHeaderLen);
+            byte[] byMessageHeaderData = new Byte[MESSAGE_HEADER_DATA_BYTES];
+            AddMessageHeader(ref byMessageHeaderData, msgLength + MESSAGE_HEADER_DATA_BYTES);
             return byMessageHeaderData;
         }
 
