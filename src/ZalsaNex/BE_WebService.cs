@@ -205,31 +205,6 @@ namespace ZalsaNex
 
 			return s;
 		}
-
-		private static string JsonEscape(string value)
-		{
-			if (value == null)
-			{
-				return "";
-			}
-			StringBuilder sb = new StringBuilder(value.Length);
-			foreach (char c in value)
-			{
-				if (c == '"' || c == '\\')
-				{
-					sb.Append('\\').Append(c);
-				}
-				else if (c < ' ')
-				{
-					sb.Append("\\u").Append(((int)c).ToString("x4"));
-				}
-				else
-				{
-					sb.Append(c);
-				}
-			}
-			return sb.ToString();
-		}
     }
 	
 	[Serializable]
@@ -829,8 +804,7 @@ namespace ZalsaNex
 			bool Result = false;
 			this.JSON = json;
 					
-			json = json.Replace("\",", "\n");
-			json = json.Replace(",\"", "\n\"");
+			json = MarkFieldBoundaries(json);
 			json = json.Replace("\"", "");
 			
 			if (json.StartsWith("{physicians:[]"))
@@ -996,31 +970,6 @@ namespace ZalsaNex
 				JsonEscape(this.MACAddress) + "\",\"LicenseKey\":\"" + JsonEscape(this.LicenseKey) + "\",\"ApplicationID\":\"" + JsonEscape(this.ApplicationId) + "\"}";
 
 			return s;
-		}
-
-		private static string JsonEscape(string value)
-		{
-			if (value == null)
-			{
-				return "";
-			}
-			StringBuilder sb = new StringBuilder(value.Length);
-			foreach (char c in value)
-			{
-				if (c == '"' || c == '\\')
-				{
-					sb.Append('\\').Append(c);
-				}
-				else if (c < ' ')
-				{
-					sb.Append("\\u").Append(((int)c).ToString("x4"));
-				}
-				else
-				{
-					sb.Append(c);
-				}
-			}
-			return sb.ToString();
 		}
 
 		public override bool InitFromJSON(string json)

@@ -1003,5 +1003,39 @@ namespace ZalsaNex
             }
             return retStr;
         }
+
+        // escapes a value for a JSON string: quotes, backslashes and control characters
+        protected static string JsonEscape(string value)
+        {
+            if (value == null)
+            {
+                return "";
+            }
+            StringBuilder sb = new StringBuilder(value.Length);
+            foreach (char c in value)
+            {
+                if (c == '"' || c == '\\')
+                {
+                    sb.Append('\\').Append(c);
+                }
+                else if (c < ' ')
+                {
+                    sb.Append("\\u").Append(((int)c).ToString("x4"));
+                }
+                else
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
+        }
+
+        // a JSON reply's fields end at a quote-comma boundary, not at every comma:
+        // mark those boundaries with '\n' so that a value holding a comma stays whole
+        protected static string MarkFieldBoundaries(string json)
+        {
+            json = json.Replace("\",", "\n");
+            return json.Replace(",\"", "\n\"");
+        }
     }
 }

@@ -91,8 +91,7 @@ namespace ZalsaNex
             bool success = false;
 
             JSON = json;
-            json = json.Replace("\",", "\n");
-            json = json.Replace(",\"", "\n\"");
+            json = MarkFieldBoundaries(json);
             json = json.Replace("\"", "");
             json = json.Replace("{", "");
             json = json.Replace("}", "");

@@ -71,8 +71,7 @@ namespace ZalsaNex
 
             JSON = json;
 
-            json = json.Replace("\",", "\n");
-            json = json.Replace(",\"", "\n\"");
+            json = MarkFieldBoundaries(json);
             json = json.Replace("\"", "");
             if (json.StartsWith("{physicians:[]"))
             {
