@@ -179,7 +179,7 @@ namespace ZalsaNex
         {
             String str = "";
             str = "{\"C2State\":\"" + _c2State.ToString() + "\",";
-            str = str + "\"MainCam\":\"" + _mainCam + "\",";
+            str = str + "\"MainCam\":\"" + JsonEscape(_mainCam) + "\",";
 
             str = str + "\"PIPCams\":[";
             if (_pipCams != null && _pipCams.Count > 0)
@@ -191,7 +191,7 @@ namespace ZalsaNex
                     {
                         str = str + ",";
                     }
-                    str = str + "{\"name\":\"" + camera + "\"}";
+                    str = str + "{\"name\":\"" + JsonEscape(camera) + "\"}";
                     firstCam = false;
                 }
             }
@@ -210,7 +210,7 @@ namespace ZalsaNex
                     {
                         str = str + ",";
                     }
-                    str = str + "{\"name\":\"" + camera + "\"}";
+                    str = str + "{\"name\":\"" + JsonEscape(camera) + "\"}";
                     firstCam = false;
                 }
             }
@@ -220,7 +220,7 @@ namespace ZalsaNex
             }
             str = str + "],";
 
-            str = str + "\"PatientName\":\"" + _patientName + "\"";
+            str = str + "\"PatientName\":\"" + JsonEscape(_patientName) + "\"";
             str = str + "}";
 
             return str;

@@ -26,11 +26,9 @@ namespace ZalsaNex
         }
         public int CompareTo(GroupStatus obj)
         {
-            String a = this.GroupName + this.Pk.ToString();
+            int nameOrder = String.Compare(this.GroupName, obj.GroupName);
 
-            String b = obj.GroupName + obj.Pk.ToString();
-
-            return a.CompareTo(b);
+            return nameOrder != 0 ? nameOrder : this.Pk.CompareTo(obj.Pk);
         }
     }
     [Serializable]

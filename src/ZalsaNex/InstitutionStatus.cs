@@ -31,9 +31,8 @@ namespace ZalsaNex
 
         public int CompareTo(InstitutionStatus obj)
         {
-            String objStr1 = this.InstName + this.Pk.ToString();
-            String objStr2 = obj.InstName + obj.Pk.ToString();
-            return objStr1.CompareTo(objStr2);
+            int nameOrder = String.Compare(this.InstName, obj.InstName);
+            return nameOrder != 0 ? nameOrder : this.Pk.CompareTo(obj.Pk);
         }
     }
 }

@@ -104,6 +104,7 @@ namespace ZalsaNex
         {
             deviceCol = null;
             deviceCol = new List<Device_Struct>();
+            typeCol = new List<UpdateType>();
             IEnumerable<XElement> els = from el in abstracts.Elements(X_DEVICE) select el;
             foreach (XElement thisDevice in els)
             {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 using ZalsaNex;
 
@@ -65,6 +66,44 @@ namespace ZalsaNex.Tests
             LogoffReq reader = new LogoffReq();
             reader.InitfromXml(frame, reader.GetMessageHeader(frame));
             Assert.Equal(DraneRenRemoteCmdResult.Fail, reader.GetStatusResult());
+        }
+
+        [Fact]
+        public void DeviceUpdateReadTwiceKeepsOneTypePerDevice()
+        {
+            UpdateDevicesReq req = new UpdateDevicesReq();
+            req.Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, new List<Device_Struct> { new Device_Struct { pk = 7, name = "camera" } }, new List<UpdateType> { UpdateType.Delete });
+            byte[] frame = req.GetXml();
+
+            UpdateDevicesReq reader = new UpdateDevicesReq();
+            reader.Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, null, null);
+            reader.InitfromXml(frame, reader.GetMessageHeader(frame));
+            reader.InitfromXml(frame, reader.GetMessageHeader(frame));
+            Assert.Equal(DraneRenRemoteCmdResult.NoStatus, reader.GetStatusResult());
+            Assert.Equal(new[] { UpdateType.Delete }, reader.typeCol.ToArray());
+            Assert.Equal("camera", Assert.Single(reader.deviceCol).name);
+        }
+
+        [Fact]
+        public void CvlDataJsonKeepsQuotesAndBackslashesInNames()
+        {
+            CVLDataNotif notif = new CVLDataNotif();
+            notif.Init(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, C2StatesEnum.NOTRUNNING, "Bed \"3\"", new List<string> { "C:\\cam" }, null, "O\"Neil");
+            Assert.Equal("{\"C2State\":\"NOTRUNNING\",\"MainCam\":\"Bed \\\"3\\\"\",\"PIPCams\":[{\"name\":\"C:\\\\cam\"}],\"AvailCams\":[],\"PatientName\":\"O\\\"Neil\"}", notif.GetJson());
+        }
+
+        [Fact]
+        public void InstitutionsAndGroupsSortByNameThenNumericKey()
+        {
+            List<InstitutionStatus> insts = new List<InstitutionStatus> { new InstitutionStatus("Clinic", 10), new InstitutionStatus("Clinic 1", 2), new InstitutionStatus("Clinic", 9) };
+            insts.Sort();
+            Assert.Equal(new[] { "Clinic/9", "Clinic/10", "Clinic 1/2" }, insts.ConvertAll(i => i.InstName + "/" + i.Pk).ToArray());
+            Assert.NotEqual(0, new InstitutionStatus("Clinic 1", 2).CompareTo(new InstitutionStatus("Clinic ", 12)));
+
+            List<GroupStatus> groups = new List<GroupStatus> { new GroupStatus("Ward", 10, ""), new GroupStatus("Ward", 9, "") };
+            groups.Sort();
+            Assert.Equal(new[] { 9m, 10m }, groups.ConvertAll(g => g.Pk).ToArray());
+            Assert.NotEqual(0, new GroupStatus("Ward 1", 2, "").CompareTo(new GroupStatus("Ward ", 12, "")));
         }
     }
 }
