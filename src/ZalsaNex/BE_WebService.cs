@@ -275,16 +275,17 @@ namespace ZalsaNex
 			bool Result = false;
 			this.JSON = json;
 						
+			json = MarkFieldBoundaries(json);
 			json = json.Replace("\"", "");
 			json = json.Replace("{", "");
 			json = json.Replace("}", "");
 			
-			string[] fields = json.Split(new Char[]{','});
+			string[] fields = json.Split(new Char[]{'\n'});
 			if (fields != null && fields.Length > 0)
 			{
 				for (int i = 0; i < fields.Length; i ++)
 				{
-					string[] items = fields[i].Split(new Char[]{':'});
+					string[] items = fields[i].Split(new Char[]{':'}, 2);
 					if (items != null && items.Length == 2)
 					{
 						string key = items[0].Trim().ToLower();
@@ -600,7 +601,7 @@ namespace ZalsaNex
 			else if (json.StartsWith("{error"))
 			{
 				string cleanjson = json.Replace("{", "").Replace("}", "");
-				string[] errorparts = cleanjson.Split(new Char[]{':'});
+				string[] errorparts = cleanjson.Split(new Char[]{':'}, 2);
 				if (errorparts != null && errorparts.Length == 2)
 				{
 					string key = errorparts[0].Trim().ToLower();
@@ -628,7 +629,7 @@ namespace ZalsaNex
 								WSPatient patient = new WSPatient ();
 								for (int j = 0; j < fields.Length; j++)
 								{
-									string[] items = fields [j].Split (new Char[]{ ':' });
+									string[] items = fields [j].Split (new Char[]{ ':' }, 2);
 									if (items != null && items.Length == 2)
 									{
 										string key = items [0].Trim ().ToLower ();
@@ -814,7 +815,7 @@ namespace ZalsaNex
 			else if (json.StartsWith("{error"))
 			{
 				string cleanjson = json.Replace("{", "").Replace("}", "");
-				string[] errorparts = cleanjson.Split(new Char[]{':'});
+				string[] errorparts = cleanjson.Split(new Char[]{':'}, 2);
 				if (errorparts != null && errorparts.Length == 2)
 				{
 					string key = errorparts[0].Trim().ToLower();
@@ -842,7 +843,7 @@ namespace ZalsaNex
 								WSPhysician physician = new WSPhysician ();
 								for (int j = 0; j < fields.Length; j++)
 								{
-									string[] items = fields [j].Split (new Char[]{ ':' });
+									string[] items = fields [j].Split (new Char[]{ ':' }, 2);
 									if (items != null && items.Length == 2)
 									{
 										string key = items [0].Trim ().ToLower ();

@@ -59,7 +59,7 @@ namespace ZalsaNex
             //"duration":0.05163907775282860}
             //Remove the "{"
             //Remove the "}"
-            //Split "," to yield:
+            //Split at the quote-comma field boundaries to yield:
             //"action":"assign_provider"
             //"failed":0
             //"error":""
@@ -68,10 +68,11 @@ namespace ZalsaNex
 
             bool succeeded = false;
             JSON = json;
+            json = MarkFieldBoundaries(json);
             json = json.Replace("\"", "");
             json = json.Replace("{", "");
             json = json.Replace("}", "");
-            string[] items = json.Split(',');
+            string[] items = json.Split('\n');
             if (items != null && items.Length > 0)
             {
                 for (int i = 0; i < items.Length; i++)

@@ -69,15 +69,16 @@ namespace ZalsaNex
             bool success = false;
 
             JSON = json;
+            json = MarkFieldBoundaries(json);
             json = json.Replace("\"", "");
             json = json.Replace("{", "");
             json = json.Replace("}", "");
-            string[] items = json.Split(new char[] { ',' });
+            string[] items = json.Split(new char[] { '\n' });
             if (items != null && items.Length > 0)
             {
                 for (int i = 0; i < items.Length; i++)
                 {
-                    string[] subItem = items[i].Split(new char[] { ':' });
+                    string[] subItem = items[i].Split(new char[] { ':' }, 2);
                     if (subItem != null && subItem.Length == 2)
                     {
                         string key = subItem[0].Trim().ToLower();

@@ -80,7 +80,7 @@ namespace ZalsaNex
             if (json.StartsWith("{error"))
             {
                 string newStr = json.Replace("{", "").Replace("}", "");
-                string[] subItems = newStr.Split(new char[] { ':' });
+                string[] subItems = newStr.Split(new char[] { ':' }, 2);
                 if (subItems != null && subItems.Length == 2)
                 {
                     string key = subItems[0].Trim().ToLower();
@@ -109,7 +109,7 @@ namespace ZalsaNex
                                 physician = new WSPatientPhysicians();
                                 for (int j = 0; j < subItems.Length; j++)
                                 {
-                                    string[] itemPair = subItems[j].Split(new char[] { ':' });
+                                    string[] itemPair = subItems[j].Split(new char[] { ':' }, 2);
                                     if (itemPair != null && itemPair.Length == 2)
                                     {
                                         string key = itemPair[0].Trim().ToLower();

@@ -107,6 +107,36 @@ namespace ZalsaNex.Tests
         }
 
         [Fact]
+        public void RepliesKeepColonsAndCommasInValues()
+        {
+            const string Text = "Token expired: log in again, please";
+            WebServiceVerifyResp verify = new WebServiceVerifyResp();
+            verify.InitFromJSON("{\"authorization\":\"denied\",\"error\":\"" + Text + "\"}");
+            Assert.Equal(Text, verify.ErrorMessage);
+            WebServiceSavePatientResp saved = new WebServiceSavePatientResp();
+            saved.InitFromJSON("{\"success\":0,\"error\":\"" + Text + "\",\"failed\":1}");
+            Assert.Equal(new object[] { Text, 1 }, new object[] { saved.Error, saved.Failed });
+            WebServiceEmergencyLoginResp emergency = new WebServiceEmergencyLoginResp();
+            emergency.InitFromJSON("{\"login\":\"failed\",\"error\":\"" + Text + "\"}");
+            Assert.Equal(Text, emergency.ErrorMessage);
+            WebServiceLogoutResp logout = new WebServiceLogoutResp();
+            logout.InitFromJSON("{\"logout\":\"failed\",\"error\":\"" + Text + "\"}");
+            Assert.Equal(Text, logout.ErrorMessage);
+            WebServiceAssignPhysicianResp assigned = new WebServiceAssignPhysicianResp();
+            assigned.InitFromJSON("{\"action\":\"assign_provider\",\"failed\":1,\"error\":\"" + Text + "\",\"success\":0}");
+            Assert.Equal(Text, assigned.Error);
+
+            WebServiceListPatientsResp patients = new WebServiceListPatientsResp();
+            patients.InitFromJSON("{\"error\":\"" + Text + "\"}");
+            Assert.Equal(Text.ToLower(), patients.error);
+            Assert.True(patients.InitFromJSON("{\"patients\":[{\"databaseid\":\"3\",\"alerts\":\"Note: latex allergy\"}]}"));
+            Assert.Equal("Note: latex allergy", patients.Patients[0].Alerts);
+            WebServicePatientPhysiciansResp physicians = new WebServicePatientPhysiciansResp();
+            Assert.True(physicians.InitFromJSON("{\"physicians\":[{\"physicianid\":\"D1\",\"physicianname\":\"Roe: cardiology\"}]}"));
+            Assert.Equal("Roe: cardiology", physicians.PatientPhysicians[0].FullName);
+        }
+
+        [Fact]
         public void SavePatientUrlEncodesValues()
         {
             WebServiceSavePatientReq req = new WebServiceSavePatientReq();
