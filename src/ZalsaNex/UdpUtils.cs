@@ -8,7 +8,7 @@ using System.Threading;
 
 namespace ZalsaNex
 {
-    public class UdpUtils
+    public class UdpUtils : IDisposable
     {
         private const int HOLE_PUNCH_SECONDS = 7;
         
@@ -86,6 +86,15 @@ namespace ZalsaNex
             {
                 _udpSocket.Close();
             }
+        }
+
+        public void Dispose()
+        {
+            if (_udpSocket != null)
+            {
+                _udpSocket.Close();
+            }
+            GC.SuppressFinalize(this);
         }
 
         private int GetPortFromEndPoint(EndPoint ep)
@@ -296,6 +305,7 @@ namespace ZalsaNex
                             catch
                             {
                                 TURNserver = null;
+                                return false;
                             }
                         }
                         else

@@ -152,7 +152,7 @@ namespace ZalsaNex.Tests
         }
 
         [Fact]
-        public void NoServerFailsWithinLookupTimeout()
+        public void NoServerOrUnresolvedTurnServerFails()
         {
             int port;
             using (Socket probe = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
@@ -171,6 +171,14 @@ namespace ZalsaNex.Tests
             Assert.Equal("", pIP);
             Assert.Equal(-1, pPort);
             Assert.False(udp.IsPublicIPAndPortValid());
+
+            int sent = 0;
+            Assert.False(udp.EstablishUdpConnection(ApplicationEndpoint.Unknown, ApplicationEndpoint.Unknown, "no-such-host.invalid", port,
+                b => sent++, UdpConnectionType.Turn, false, out pIP, out pPort));
+            Assert.Equal(0, sent);
+
+            udp.Dispose(); // the socket is released now, not at garbage collection
+            Assert.Throws<ObjectDisposedException>(() => udp._udpSocket.Available);
         }
     }
 }
