@@ -37,10 +37,13 @@ namespace RenviVex
         {
             get
             {
-                if( _instance == null)
+                lock (_writeLock)
                 {
-                    _instance = new Logger();
-                    GetFilter();
+                    if( _instance == null)
+                    {
+                        _instance = new Logger();
+                        GetFilter();
+                    }
                 }
     
                 return _instance;
@@ -176,12 +179,11 @@ namespace RenviVex
 
                 try
                 {
-                    StreamWriter sw;
-
-                    sw = logFile.AppendText();
-                    string msgString = String.Format( "[{0}] [{1}] [{2}] - {3}", CurrentTimeStamp(), src.ToString(), Thread.CurrentThread.ManagedThreadId, msg);
-                    sw.WriteLine(msgString);
-                    sw.Close();
+                    using (StreamWriter sw = logFile.AppendText())
+                    {
+                        string msgString = String.Format( "[{0}] [{1}] [{2}] - {3}", CurrentTimeStamp(), src.ToString(), Thread.CurrentThread.ManagedThreadId, msg);
+                        sw.WriteLine(msgString);
+                    }
                 }
                 catch (Exception)
                 {
