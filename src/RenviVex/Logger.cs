@@ -24,7 +24,7 @@ namespace RenviVex
         private const int TARGET_MAX_FILE_LEN = ONEMB;      // Max LOG file size.  1 MB
         private const int MAX_FILES = 5;                    // Move log to log1, log1 to log2, etc. log4 is deleted.
         
-        private static Logger _instance = null;
+        private static volatile Logger _instance = null;
         private static object _writeLock = new object();
         private string _projectName = DEFAULT_PROJECT_NAME;
         private const string DEFAULT_PROJECT_NAME = "Logger";
@@ -37,12 +37,15 @@ namespace RenviVex
         {
             get
             {
-                lock (_writeLock)
+                if( _instance == null)
                 {
-                    if( _instance == null)
+                    lock (_writeLock)
                     {
-                        _instance = new Logger();
-                        GetFilter();
+                        if( _instance == null)
+                        {
+                            GetFilter();
+                            _instance = new Logger();
+                        }
                     }
                 }
     
