@@ -82,10 +82,7 @@ namespace ZalsaNex
 
         ~UdpUtils()
         {
-            if (_udpSocket != null)
-            {
-                _udpSocket.Close();
-            }
+            Dispose();
         }
 
         public void Dispose()
